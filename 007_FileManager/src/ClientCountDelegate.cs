@@ -1,0 +1,4 @@
+namespace FileManager
+{
+    public delegate void ClientCountDelegate(int cnt);
+}

@@ -1,0 +1,7 @@
+namespace FileManager.CmdTxRx
+{
+    interface IFileTxRx<T>
+    {
+        int Send(byte[] buf);
+    }
+}

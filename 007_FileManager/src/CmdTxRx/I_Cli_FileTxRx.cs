@@ -1,0 +1,7 @@
+namespace FileManager.CmdTxRx
+{
+    interface I_Cli_FileTxRx<T>
+    {
+        int Send(byte[] buf);
+    }
+}

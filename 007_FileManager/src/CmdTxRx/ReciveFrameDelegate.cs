@@ -1,0 +1,5 @@
+namespace FileManager.CmdTxRx
+{
+    public delegate void ReciveFrameDelegate(FrameFileMngr frame, string tx);
+
+}

@@ -1,0 +1,18 @@
+using System.IO;
+
+using CommonStuf.Const;
+using FileManager.CmdTxRx;
+using DataParser;
+using FileManager.CmndFileMngr.GetRemoteFile;
+using FileManager.ToolsCmd;
+
+namespace FileManager.CmndFileMngr.SendFileAndDirName
+{
+	class SendDirList : FileWaitEvent< DirectoryInfo >
+	{
+		public SendDirList( CMD_FILE_MNGR cmd )
+			: base( cmd, FileAttributes.Directory )
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace FileManager.CmndFileMngr.WriteFile
+{
+    public delegate void ClientStatusDelegate (bool st);
+}

@@ -1,0 +1,4 @@
+namespace FileManager
+{
+    delegate void EndInnerClassDelegate();
+}

@@ -1,0 +1,4 @@
+namespace FileManager
+{
+    public delegate void InfoAutoLogUotFILE_MANAGER_delegate(int cnt);
+}

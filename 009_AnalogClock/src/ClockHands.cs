@@ -1,0 +1,34 @@
+using System.Drawing;
+
+namespace AnalogClock
+{
+    public class ClockHands
+    {
+        private readonly HandDraw handDraw;
+
+        internal ClockHands(HandDraw clockHands)
+        {
+            handDraw = clockHands;
+        }
+
+        public void DrawCenter(Graphics g)
+        {
+            handDraw.DrawCenter(g);
+        }
+
+        public void SetCenter(int xCenter, int yCenter, int pHeight)
+        {
+            handDraw.SetCenter(xCenter, yCenter, pHeight);
+        }
+
+        public void Paint(float fThickness, double _fLength, Color color, float fRadians, Graphics g,
+            int num)
+        {
+            if (handDraw == null)
+            {
+                return;
+            }
+            handDraw.Paint(fThickness, _fLength, color, fRadians, g, num);
+        }
+    }
+}

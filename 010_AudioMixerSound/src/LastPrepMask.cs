@@ -1,0 +1,7 @@
+namespace AudioMixer.Sound
+{
+	public enum LastPrepMask
+	{
+		Non, MaskLooping, MaskOnce, PWMLooping, Test
+	}
+}

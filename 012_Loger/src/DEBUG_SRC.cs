@@ -1,0 +1,10 @@
+public enum DEBUG_SRC
+{
+    INFO_LOG,
+    INFO_DEBUG,
+    INFO_TX,
+    INFO_RX,
+    INFO_SCREEN_CAP,
+    INFO_RTSPT_DIAG,
+    INFO_FULL
+}

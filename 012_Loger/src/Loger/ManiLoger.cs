@@ -1,0 +1,7 @@
+namespace Loger
+{
+    public static class ManiLoger
+    {
+        public static LogerBase LogFile = null;
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Windows.Forms;
+using AssemblyInfo;
+using PhotoFrame;
+
+namespace PhotoFrame
+{
+    internal static class Program
+    {
+        [MTAThread]
+        private static void Main(string[] args)
+        {
+            using (PhotoFrame.Form1 frm = new PhotoFrame.Form1(args))
+            {
+                try
+                {
+                    AppDomain.CurrentDomain.UnhandledException +=
+                        CurrentDomainUnhandledException;
+                    Application.Run(frm);
+                }
+                catch (Exception)
+                {
+                    String.Format("{2} {0} {1}", AssemblyInfo.AssemblyAttributes.NUM_VERSION_FULL, AssemblyInfo.AssemblyAttributes.DATE_TIME_VERSION, AssemblyInfo.AssemblyAttributes.APP_NAME);
+                }
+
+
+            }
+        }
+
+        private static void CurrentDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+              
+            if (System.Diagnostics.Debugger.IsAttached)
+                System.Diagnostics.Debugger.Break();
+            else
+                Application.Exit();
+        }
+    }
+}

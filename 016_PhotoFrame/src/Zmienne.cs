@@ -1,0 +1,9 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+   namespace PhotoFrame
+   {
+        public delegate void FormRefreshDelegate(Bitmap bmp);
+        public delegate void ZmianaSuwakaDelegate(int procent);
+        public delegate void PodmianTxtSuwakaDelegate(int procent, ref string _tx);
+}

@@ -1,0 +1,4 @@
+namespace WeatherCommon
+{
+	public enum TimeOfDay { Day, Night };
+}

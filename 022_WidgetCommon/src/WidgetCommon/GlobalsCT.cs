@@ -1,0 +1,4 @@
+namespace WidgetCommon
+{
+    public delegate void XmlLoadEndedDelegate();
+}
