@@ -7,11 +7,11 @@ namespace Loger
     /// <summary>
     /// zapisuje informacje
     /// </summary>
-    public static LogerBase LogFile;
+    public static App.Logowarki.LogerBase LogFile;
 
     /// <summary>
     /// zapis gdy wystąpi nie spodziewany wyjątek
     /// </summary>
-    public static LogerBase CatchErrors;
+    public static App.Logowarki.LogerBase CatchErrors;
   }
 }

@@ -2,6 +2,6 @@ namespace Loger
 {
     public static class ManiLoger
     {
-        public static LogerBase LogFile = null;
+        public static App.Logowarki.LogerBase LogFile = null;
     }
 }

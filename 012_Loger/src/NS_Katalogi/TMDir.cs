@@ -17,7 +17,7 @@ namespace NS_Katalogi
         public string GetAppDir()
         {
             string in_tx = this.GetType().Module.FullyQualifiedName;
-            int lastBS = in_tx.LastIndexOf('\\');
+            int lastBS = in_tx.LastIndexOf(Path.DirectorySeparatorChar);
             string out_tx = in_tx.Substring(0, lastBS + 1);
             return out_tx;
         }
@@ -28,7 +28,7 @@ namespace NS_Katalogi
         public string GetAppliName()
         {
             string in_tx = this.GetType().Module.FullyQualifiedName;
-            int lastBS = in_tx.LastIndexOf('\\');
+            int lastBS = in_tx.LastIndexOf(Path.DirectorySeparatorChar);
             string out_tx = in_tx.Substring(lastBS+1, in_tx.Length - lastBS - 1);
             return out_tx;
         }
@@ -48,7 +48,7 @@ namespace NS_Katalogi
         public string doAndVeryfiPth(string pth, bool wr)
         {
             string in_tx = this.GetType().Module.FullyQualifiedName;
-            int lastBS = in_tx.LastIndexOf('\\');
+            int lastBS = in_tx.LastIndexOf(Path.DirectorySeparatorChar);
             string out_tx = in_tx.Substring(0, lastBS + 1);
             out_tx = out_tx + pth;
 

@@ -39,9 +39,9 @@ namespace App.Logowarki
 
             if (info != null && info.Exists && info.Length > 10000000) // limit rozmiaru log pliku
             {
-                var srcId = $"{dir}\\{baseFn}.2";
-                var srcIdm1 = $"{dir}\\{baseFn}.1";
-                var srcIdm2 = $"{dir}\\{baseFn}.0";
+                var srcId = Path.Combine(dir, $"{baseFn}.2");
+                var srcIdm1 = Path.Combine(dir, $"{baseFn}.1");
+                var srcIdm2 = Path.Combine(dir, $"{baseFn}.0");
                 MoveFile(srcIdm1, srcId);
                 MoveFile(srcIdm2, srcIdm1);
                 MoveFile(logPth, srcIdm2);

@@ -1,0 +1,8 @@
+namespace XMLSchema
+{
+    public enum TemperatureUnit
+    {
+        Celcium,
+        Fahrenheit
+    }
+}

@@ -1,0 +1,12 @@
+namespace XMLSchema
+{
+    public enum WindSpeedUnit
+    {
+        MS,
+        KPH,
+        MPH,
+        BFT,
+        KN,
+        Per_Hour
+    }
+}
