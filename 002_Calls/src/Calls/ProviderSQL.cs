@@ -19,6 +19,7 @@ public enum IntercomCmd
     UnLock = 1 << 8,
     F1_Key_Used = 1 << 9,
     F2_Key_Used = 1 << 10,
+    ReqSearch = 1 << 11,
     ClearState = 1 << 14,
     Statistics = 1 << 15
 }

@@ -4,11 +4,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Calls;
 using Const;
-using HomeIntercomLayouts;
 using OBNOTO_lib.VT_Mngr;
-using Selmezo.MP.ComponentModel;
 using XMLSchema;
-using XMLIntercoms;
 
 namespace OBNOTO_lib
 {

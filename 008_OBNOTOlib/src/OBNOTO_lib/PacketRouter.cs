@@ -33,7 +33,7 @@ namespace OBNOTO_lib
 
         internal void SendDataToVTO(OBNOTORoutFR obnotoRoutFr)
         {
-            if ((obnotoRoutFr.numVTO <= 0) && !obnotoRoutFr.cmd.HasFlag(CmdTransfer.ReqSearch)) return;
+            if ((obnotoRoutFr.numVTO <= 0) && !obnotoRoutFr.cmd.HasFlag(IntercomCmd.ReqSearch)) return;
             SendDataOBNOTORoutFR(obnotoRoutFr);
         }
     }

@@ -6,7 +6,7 @@ namespace OBNOTO_lib
 {
     public class RTPAudioSender
     {
-        private readonly string pth = @"NANDFlash\TELDEVIA\RTPAudioSender.exe";
+        private readonly string pth = "NANDFlash/TELDEVIA/RTPAudioSender.exe";
         private bool flStop = false;
         private bool flRun = false;
         private ProcessStartInfo start;

@@ -3,7 +3,6 @@ using System.Net;
 using System.Threading;
 using Calls;
 using Const;
-using HomeIntercomLayouts;
 using IntercomsXML;
 using OBNOTO_lib.UDP;
 using OBNOTO_lib.VT_Mngr;
@@ -148,7 +147,7 @@ namespace OBNOTO_lib
             foreach (var vto in cliVTOList)
             {
                 var st = vto.GetCallState();
-                if (st>= STAN_CALL.START && st<= STAN_CALL.STATE_WAIT_RESPONSE_ANSWER_TO_NEXT)
+                if (st>= STAN_CALL.IN_CALL_RCV && st<= STAN_CALL.CONVERSATION_RESPONSE)
                 {
                     mvIntercomNumVTO = vto.NumTelVTO;
                 }
@@ -192,7 +191,7 @@ namespace OBNOTO_lib
         {
             if (hdr[0] != 0xee) return;
             int iCESQ_POOL = hdr[23];
-            iCESQ_POOL += hdr[22]*255;
+            iCESQ_POOL += hdr[22]*256;
             ReRcvToVTOBy_CSEQ_Pool(iCESQ_POOL, hdr);
         }
 

@@ -330,7 +330,7 @@ namespace OBNOTO_lib
                     StanCall = STAN_CALL.IN_CALL_RESPONSE;
                     CallLineBusy.SetBusyLine( NumTelVTO );
                     bb = CallResponse( lastCSeq, mRecVto.sessionID );
-                    StateRoutingSender( IntercomCmd.Call );
+                    StateRoutingSender( IntercomCmd.InCall );
 
                     break;
 
@@ -349,13 +349,13 @@ namespace OBNOTO_lib
 
                 case STAN_CALL.END_COLL_A:
                     bb = CallCancel( lastCSeq, mRecVto.sessionID );
-                    StateRoutingSender( IntercomCmd.CallCancel );
+                    StateRoutingSender( IntercomCmd.CancelA );
                     StopRtsp();
                     StanCall = STAN_CALL.WAIT;
                     break;
 
                 case STAN_CALL.CALL_CANCEL:
-                    StateRoutingSender( IntercomCmd.CallHangUp );
+                    StateRoutingSender( IntercomCmd.HangUp );
                     ClearCallParams();
                     StanCall = STAN_CALL.WAIT;
                     break;
@@ -408,7 +408,7 @@ namespace OBNOTO_lib
         {
             CallLineBusy.ClearBusyLine( NumTelVTO );
             callIdAnswer        = 0;
-            OBNOTO_lib.UDP_Cli.PrepXMLSendBuf.call_Hdr = 0;
+            call_Hdr = 0;
             CallIdAnswerTx      = string.Empty;
         }
         private bool SendFramePolling(ref int cesqPool)
@@ -533,7 +533,7 @@ namespace OBNOTO_lib
                         NumTelVTO = vts.content.vtoinfo.vto.telnum;
                         if ( vts.content.telnum != null )
                         {
-                            mTelnumOBNOTO_Reg = (int)vts.content.telnum;
+                            mTelnumOBNOTO_Reg = vts.content.telnum.Value;
                         }
                         StanConnect = STAN_CONNECT.RCV_PREREGISTER_OK;
 
@@ -651,7 +651,7 @@ namespace OBNOTO_lib
                                                 ulong callIdInComing = ulong.Parse( ss );     //   wziecie ostatnich 10 znaków  z numeru dzownionego pod adresem vlocal
                                                 if ( CallLineBusy.IsBusyLine( NumTelVTO ) )
                                                 {
-                                                    byte[] send = PrepXMLSendBuf.SendBusyControl( (int)vts.header.cseq, mRecVto.sessionID,
+                                                    byte[] send = SendBusyControl( (int)vts.header.cseq, mRecVto.sessionID,
                                                         callIdInComing );
                                                     SendUDP2VTO( SendUDP_VTO_Proc_P16803, mIP_VTO, send, 13801 );
                                                     StanCall = STAN_CALL.WAIT;
@@ -745,7 +745,7 @@ namespace OBNOTO_lib
                             case STAN_CALL.IN_CALL_RESPONSE:
                                 ttt = CallAnswer(lastCSeq, mRecVto.sessionID);
                                 callBegin = Environment.TickCount;
-                                StateRoutingSender(IntercomCmd.DrzwiOff);
+                                StateRoutingSender(IntercomCmd.Answer);
                                 stan = STAN_CALL.CONVERSATION;
                                 StartRTPAudioSender();
                                 break;
@@ -765,7 +765,7 @@ namespace OBNOTO_lib
                             case STAN_CALL.IN_CALL_RESPONSE:
                                 ttt = CallHangUp( lastCSeq, mRecVto.sessionID );
                                 SendUDP2VTO( SendUDP_VTO_Proc_P16803, mIP_VTO, ttt, 13801 );         // rezygnacja (kilka razy)
-                                StateRoutingSender( IntercomCmd.CallReject );
+                                StateRoutingSender( IntercomCmd.CancelB );
                                 ClearCallParams();
                                 stan = STAN_CALL.HANGUP_RCV_WAIT;
                                 break;
@@ -775,7 +775,7 @@ namespace OBNOTO_lib
                             case STAN_CALL.HANGUP_SEND_IN_CONVERSATION_RESPONSE_WAIT:
                             case STAN_CALL.CALL_CANCEL_TIMEOUT:
                                 ttt = CallBeyRequest( lastCSeq, mRecVto.sessionID );
-                                StateRoutingSender( IntercomCmd.TimeOut );
+                                StateRoutingSender( IntercomCmd.TTL );
                                 StopRtsp();
                                 stan = STAN_CALL.HANGUP_SEND_IN_CONVERSATION_RESPONSE_WAIT;
                                 break;
@@ -799,7 +799,7 @@ namespace OBNOTO_lib
 
                 case STAN_CALL.CALL_CANCEL_TIMEOUT:
                     {
-                        StateRoutingSender( IntercomCmd.TimeOut );
+                        StateRoutingSender( IntercomCmd.TTL );
                         StopRtsp();
                         stan = STAN_CALL.WAIT;
                         break;
@@ -815,7 +815,7 @@ namespace OBNOTO_lib
                             aa.Start();
                         } ).Start();
 
-                        StateRoutingSender( IntercomCmd.DrzwiOn );
+                        StateRoutingSender( IntercomCmd.UnLock );
                         return true;
                     }
             }

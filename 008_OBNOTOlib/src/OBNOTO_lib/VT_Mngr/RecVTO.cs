@@ -1,4 +1,3 @@
-using HomeIntercomLayouts;
 
 namespace OBNOTO_lib.VT_Mngr
 {
