@@ -8,7 +8,7 @@ namespace XMLSchema
     public class Device
     {
         public DeviceTemplates Templates;
-        public DeviceIntercoms Intercoms;
+        public IntercomsServ Intercoms;
     }
 
     public class DeviceTemplates
@@ -47,17 +47,6 @@ namespace XMLSchema
         public int intercomId;
     }
 
-    public class DeviceIntercoms
-    {
-        public DeviceIntercomsDahua Dahua;
-    }
-
-    public class DeviceIntercomsDahua
-    {
-        [XmlElement("VTO")]
-        public VTO[] VTO;
-    }
-
     public enum VTOType
     {
         VTO_MEIN,
@@ -85,7 +74,8 @@ namespace XMLSchema
     }
 
     /// <summary>
-    /// Panele (OBNOTO) instalacji domofonowej; panel znajduje siebie po MAC.
+    /// Instalacja domofonowa (element Intercoms konfiguracji): stacje drzwiowe (VTO) i panele (OBNOTO);
+    /// panel znajduje siebie po MAC.
     /// </summary>
     public class IntercomsServ
     {
@@ -94,6 +84,8 @@ namespace XMLSchema
 
     public class IntercomsServDahua
     {
+        [XmlElement("VTO")]
+        public VTO[] VTO;
         [XmlElement("OBNOTO")]
         public OBNOTO[] OBNOTO;
     }
