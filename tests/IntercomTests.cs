@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using IntercomsXML;
+using OBNOTO_lib;
+using OBNOTO_lib.VT_Mngr;
+using VtoStandIn;
+using XMLSchema;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The intercom (008) against door-station stand-ins on 127.0.0.2/127.0.0.3 (fixed protocol ports 13801, 16801,
+    /// 16803, 20000). One class, so its tests never run side by side.
+    /// </summary>
+    public class IntercomTests
+    {
+        const string Mac = "00:11:22:33:44:55";
+
+        static Device Config(params string[] vtoHosts)
+        {
+            return new Device
+            {
+                Intercoms = new IntercomsServ
+                {
+                    Dahua = new IntercomsServDahua
+                    {
+                        VTO = vtoHosts.Select((h, i) => new VTO
+                        {
+                            id = i + 1, host = h, name = "VTO" + (i + 1), vtoNumber = (6091 + i).ToString(),
+                            enabled = true, type = i == 0 ? VTOType.VTO_MEIN : VTOType.VTO_2ND
+                        }).ToArray(),
+                        OBNOTO = new[] { new OBNOTO { roomNumber = "6001", teldeviaMac = "001122334455" } }
+                    }
+                }
+            };
+        }
+
+        static bool WaitFor(Func<bool> cond, int ms = 10000)
+        {
+            for (int t = 0; t < ms; t += 50)
+            {
+                if (cond()) return true;
+                Thread.Sleep(50);
+            }
+            return cond();
+        }
+
+        /// <summary>A registered panel (OBNOTO_Manager) with one stand-in per door station; events collected.</summary>
+        class Rig : IDisposable
+        {
+            public readonly OBNOTO_Manager Man = new OBNOTO_Manager();
+            public readonly DoorStation[] Vto;
+            public readonly ConcurrentQueue<OBNOTORoutFR> Events = new ConcurrentQueue<OBNOTORoutFR>();
+
+            public Rig(int doorStations, int poolCseq = 8)
+            {
+                var hosts = new[] { "127.0.0.2", "127.0.0.3" }.Take(doorStations).ToArray();
+                Vto = hosts.Select((h, i) => new DoorStation(h, 6091 + i, "VTO609" + (i + 1) + "X") { Print = s => { } }).ToArray();
+                foreach (var v in Vto) v.Start();
+                var config = Config(hosts);
+                Assert.True(Man.Init(Mac, "127.0.0.1", config.Intercoms));
+                Man.AddModulesVTO(config);
+                typeof(ServerOBNOTO).GetField("cesqPool", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Man.ServerOBNOTO, poolCseq);
+                foreach (var c in Man.VTOclients()) c.RegisterIntercomPanelToVTOCli(f => Events.Enqueue(f));
+                Man.Start();
+            }
+
+            public bool Connected()
+            {
+                return WaitFor(() => Man.VTOclients().All(c => c.StanConnect == STAN_CONNECT.WORKS));
+            }
+
+            public bool Got(IntercomCmd cmd, int numVTO = 6091)
+            {
+                return WaitFor(() => Events.Any(e => e.cmd == cmd && e.numVTO == numVTO));
+            }
+
+            public void Ringing()
+            {
+                Assert.True(Connected());
+                Assert.True(Vto[0].StartCall());
+                Assert.True(Got(IntercomCmd.InCall));
+                Assert.True(WaitFor(() => Vto[0].LastPanelCode == 180));
+            }
+
+            public void Dispose()
+            {
+                Man.Stop();
+                foreach (var v in Vto) v.Stop();
+            }
+        }
+
+        [Fact]
+        public void PanelRegistersReachesConnectedAndPollsPastCseq255()
+        {
+            using (var rig = new Rig(1, 300))
+            {
+                Assert.True(rig.Connected());
+                Assert.True(rig.Vto[0].Polls >= 1);
+                Assert.Equal(301, rig.Man.VTOclients().Single().CesqPool);
+                Assert.Equal(6091, rig.Man.VTOclients().Single().NumTelVTO);
+            }
+        }
+
+        [Fact]
+        public void CallFromDoorStationReachesListenerAsInCall()
+        {
+            using (var rig = new Rig(1))
+            {
+                rig.Ringing();
+                var e = rig.Events.First(f => f.cmd == IntercomCmd.InCall);
+                Assert.Equal("VTO1", e.vtoName);
+                Assert.Equal("6001", e.intercomOBNOTONetNo);
+            }
+        }
+
+        [Fact]
+        public void AnswerSendsAnswerAndAudioReachesDoorStation()
+        {
+            using (var rig = new Rig(1))
+            {
+                rig.Ringing();
+                rig.Man.ServerOBNOTO.Answer(6091);
+                try
+                {
+                    Assert.True(rig.Got(IntercomCmd.Answer));
+                    Assert.True(WaitFor(() => rig.Vto[0].CallState == "talking"));
+                    Assert.True(WaitFor(() => rig.Vto[0].RtpPackets > 0), "no RTP from NANDFlash/TELDEVIA/RTPAudioSender.exe");
+                }
+                finally
+                {
+                    rig.Man.ServerOBNOTO.HangUP(6091);
+                }
+            }
+        }
+
+        [Fact]
+        public void HangUpWhileRingingRejects()
+        {
+            using (var rig = new Rig(1))
+            {
+                rig.Ringing();
+                rig.Man.ServerOBNOTO.HangUP(6091);
+                Assert.True(rig.Got(IntercomCmd.CancelB));
+                Assert.True(WaitFor(() => rig.Vto[0].LastPanelCode == 801 && rig.Vto[0].CallState == "idle"));
+            }
+        }
+
+        [Fact]
+        public void HangUpInConversationSaysBye()
+        {
+            using (var rig = new Rig(1))
+            {
+                rig.Ringing();
+                rig.Man.ServerOBNOTO.Answer(6091);
+                Assert.True(WaitFor(() => rig.Vto[0].CallState == "talking"));
+                rig.Man.ServerOBNOTO.HangUP(6091);
+                Assert.True(WaitFor(() => rig.Vto[0].LastPanelAction == "obnoto to vto Bye request"));
+                Assert.True(rig.Got(IntercomCmd.TTL));
+                Assert.False(CallLineBusy.IsBusyLine(6092));
+            }
+        }
+
+        [Fact]
+        public void DoorStationEndingTheCallGivesCancelA()
+        {
+            using (var rig = new Rig(1))
+            {
+                rig.Ringing();
+                Assert.True(rig.Vto[0].EndCall());
+                Assert.True(rig.Got(IntercomCmd.CancelA));
+                Assert.True(WaitFor(() => rig.Vto[0].LastPanelMethod == "HANGUP_REQ"));
+            }
+        }
+
+        [Fact]
+        public void CallFromSecondDoorStationWhileLineHeldIsRefusedBusy()
+        {
+            using (var rig = new Rig(2))
+            {
+                rig.Ringing();
+                Assert.True(rig.Vto[1].StartCall());
+                Assert.True(WaitFor(() => rig.Vto[1].LastRetcode == "801"));
+                Assert.Equal("OBNOTO_TO_VTS_EVENT_RSP", rig.Vto[1].LastPanelMethod);
+                Assert.DoesNotContain(rig.Events, e => e.numVTO == 6092);
+                rig.Man.ServerOBNOTO.HangUP(6091);
+                Assert.True(rig.Got(IntercomCmd.CancelB));
+            }
+        }
+
+        [Fact]
+        public void InitWithMacOfNoPanelFails()
+        {
+            Assert.False(new OBNOTO_Manager().Init("AA:BB:CC:DD:EE:FF", "127.0.0.1", Config("127.0.0.2").Intercoms));
+        }
+
+        [Theory]
+        [InlineData("9901#3", 9997, IntercomPanelType.Dahua10)]
+        [InlineData("9902-2", 9993, IntercomPanelType.Dahua10)]
+        [InlineData("6001-2", 6001, IntercomPanelType.Dahua720)]
+        public void RoomNumberGivesPanelNumberAndType(string room, int no, IntercomPanelType type)
+        {
+            string net = room.Substring(0, 4);
+            var serv = new IntercomsServ
+            {
+                Dahua = new IntercomsServDahua
+                {
+                    OBNOTO = new[]
+                    {
+                        new OBNOTO { roomNumber = room, teldeviaMac = "001122334455" },
+                        new OBNOTO { roomNumber = net, teldeviaMac = "0011223344AA" }
+                    }
+                }
+            };
+            Assert.True(new OBNOTO_Manager().Init(Mac, "127.0.0.1", serv));
+            Assert.Equal(no, OBNOTO_Manager.NoOBNOTOType.NoOBNOTO);
+            Assert.Equal(type, OBNOTO_Manager.NoOBNOTOType.IntercomPanelType);
+            Assert.Equal(net, OBNOTO_Manager.IntercomOBNOTONetNo);
+        }
+
+        [Fact]
+        public void CallLineIsHeldByTheFirstDoorStationOnly()
+        {
+            CallLineBusy.SetBusyLine(6091);
+            try
+            {
+                Assert.True(CallLineBusy.IsBusyLine(6092));
+                Assert.False(CallLineBusy.IsBusyLine(6091));
+                CallLineBusy.SetBusyLine(6092);
+                CallLineBusy.ClearBusyLine(6092);
+                Assert.True(CallLineBusy.IsBusyLine(6092));
+            }
+            finally
+            {
+                CallLineBusy.ClearBusyLine(6091);
+            }
+            Assert.False(CallLineBusy.IsBusyLine(6092));
+        }
+
+        /// <summary>VTO_Client without sockets: its frames go to Sent.</summary>
+        class Client : VTO_Client
+        {
+            public byte[] Sent;
+
+            public Client()
+            {
+                Init(new RecVTO { ipVTO = "127.0.0.9", telNumVTO = 6091, enable = true, macOBNOTO = "001122334455" }, 6001, "127.0.0.1");
+                SendUDP_VTO_Proc_P16801 = SendUDP_VTO_Proc_P16803 = (ip, buf, port) => { Sent = buf; return buf.Length; };
+            }
+
+            public byte[] Prereg(int cseq) { return PREREGISTER(cseq); }
+            public byte[] Reg(int cseq) { return Register(cseq); }
+            public byte[] Poll(int cseq, int ses) { return PoolHDR74(cseq, ses); }
+        }
+
+        static string Hdr(byte[] f) { return Const.Tools.ByteArrayToHexString(f, 32); }
+        static string Xml(byte[] f) { return Encoding.UTF8.GetString(f, 32, f.Length - 32); }
+
+        [Fact]
+        public void PrepXMLSendBufWritesHeadersAndWellNestedXml()
+        {
+            var c = new Client();
+            var pre = c.Prereg(5);
+            Assert.Equal("ee000028000000b2333401010000000000000000000000050000000000000000", Hdr(pre));
+            Assert.Equal("<?xml version=\"1.0\" ?><vt_msg><header><method>OBNOTO_TO_VTS_PREREG_REQ</method><action>OBNOTO_TO_VTO_PREREG_REQ</action>" +
+                         "<cseq>5</cseq></header><content><telnum>6001</telnum></content></vt_msg>", Xml(pre));
+            Assert.DoesNotContain("<cseq>", Xml(c.Prereg(0)));
+
+            var reg = c.Reg(0x102);
+            string xml = Xml(reg);
+            Assert.Equal("ee000028" + xml.Length.ToString("x8") + "3334020100000000000000000000010200000000" + "00000000", Hdr(reg));
+            Assert.Contains("<content><telnum>6001</telnum><uatype>51</uatype><deviceid>???</deviceid><ipaddress>127.0.0.1</ipaddress>" +
+                            "<macaddress>001122334455</macaddress><kevetime>30000</kevetime></content>", xml);
+
+            var poll = c.Poll(0x1234, 0x0203);
+            Assert.Equal(32, poll.Length);
+            Assert.Equal("ee000028000000003334020300000000000000000000123400000203" + "00000000", Hdr(poll));
+        }
+
+        static vt_msg Msg(METOHOD m, int? cseq, string to, vt_msgContent content, string callid = null)
+        {
+            return new vt_msg
+            {
+                header = new vt_msgHeader { method = m, cseq = cseq, callid = callid, from = new vt_msgHeaderFrom { deviceid = "VTO6091X" }, to = new vt_msgHeaderTO { deviceid = to } },
+                content = content
+            };
+        }
+
+        static vt_msgContent PreregOk(string retcode)
+        {
+            return new vt_msgContent
+            {
+                retcode = retcode, deviceid = "P6001", telnum = new vt_msgContentTelnum { Value = 6001 },
+                vtoinfo = new vt_msgContentVtoinfo { vto = new vt_msgContentVtoinfoVto { deviceid = "VTO6091X", telnum = 6091 } }
+            };
+        }
+
+        [Fact]
+        public void DekodeRcvClassInVTOMovesStatesOnlyOnMatchingFrames()
+        {
+            var c = new Client();
+            int pre = 0, reg = 0, pool = 0;
+            c.Pool(ref pre, ref reg, ref pool, -1);
+            c.Pool(ref pre, ref reg, ref pool, -1);
+            Assert.Equal(STAN_CONNECT.SEND_PREREGISTER, c.StanConnect);
+            Assert.Equal(1, pre);
+            var hdr = new byte[32];
+
+            c.DekodeRcvClassInVTO(Msg(METOHOD.processRequest, 2, null, PreregOk("200")), hdr);
+            Assert.Equal(STAN_CONNECT.SEND_PREREGISTER, c.StanConnect);
+            c.DekodeRcvClassInVTO(Msg(METOHOD.processRequest, 1, null, PreregOk("200")), hdr);
+            Assert.Equal(STAN_CONNECT.RCV_PREREGISTER_OK, c.StanConnect);
+            Assert.Equal(6091, c.NumTelVTO);
+
+            var audio = new vt_msgContent
+            {
+                audiosend = new vt_msgContentAudiosend { port = 20000 }, audioreceive = new vt_msgContentAudioreceive { port = 20000 },
+                videoreceive = new vt_msgContentVideoreceive { port = 20002 }
+            };
+            c.DekodeRcvClassInVTO(Msg(METOHOD.answerControl, 3, "P9999", audio, "3006091001"), hdr);
+            Assert.Equal(STAN_CALL.WAIT, c.GetCallState());
+            c.DekodeRcvClassInVTO(Msg(METOHOD.answerControl, 3, "P6001", audio, "3006091001"), hdr);
+            Assert.Equal(STAN_CALL.IN_CALL_RCV, c.GetCallState());
+
+            var bad = new Client();
+            bad.Pool(ref pre, ref reg, ref pool, -1);
+            bad.Pool(ref pre, ref reg, ref pool, -1);
+            bad.DekodeRcvClassInVTO(Msg(METOHOD.processRequest, 2, null, PreregOk("500")), hdr);
+            Assert.Equal(STAN_CONNECT.RVC_ERR, bad.StanConnect);
+        }
+    }
+}
