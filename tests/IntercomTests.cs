@@ -88,6 +88,17 @@ namespace Tests
                 Assert.True(WaitFor(() => Vto[0].LastPanelCode == 180));
             }
 
+            /// <summary>Answer lands only while the call rings (a ring frame may move the state for a moment).</summary>
+            public void Answer()
+            {
+                var cli = Man.VTOclients().First();
+                Assert.True(WaitFor(() =>
+                {
+                    if (cli.GetCallState() != STAN_CALL.CONVERSATION) Man.ServerOBNOTO.Answer(6091);
+                    return cli.GetCallState() == STAN_CALL.CONVERSATION;
+                }));
+            }
+
             public void Dispose()
             {
                 Man.Stop();
@@ -125,7 +136,7 @@ namespace Tests
             using (var rig = new Rig(1))
             {
                 rig.Ringing();
-                rig.Man.ServerOBNOTO.Answer(6091);
+                rig.Answer();
                 try
                 {
                     Assert.True(rig.Got(IntercomCmd.Answer));
@@ -157,8 +168,8 @@ namespace Tests
             using (var rig = new Rig(1))
             {
                 rig.Ringing();
-                rig.Man.ServerOBNOTO.Answer(6091);
-                Assert.True(WaitFor(() => rig.Vto[0].CallState == "talking"));
+                rig.Answer();
+                Assert.True(WaitFor(() => rig.Vto[0].CallState == "talking" && rig.Vto[0].RtpPackets > 0));
                 rig.Man.ServerOBNOTO.HangUP(6091);
                 Assert.True(WaitFor(() => rig.Vto[0].LastPanelAction == "obnoto to vto Bye request"));
                 Assert.True(rig.Got(IntercomCmd.TTL));
