@@ -52,6 +52,9 @@ namespace Examples
                         Log.LogVTO_Proc = Log.LogVTO_Proc == null
                             ? (ip, num, tx, col) => Console.WriteLine("log {0} {1}: {2}", ip, num, tx)
                             : (LogVTO_Delegate)null;
+                        Log.LogOBNOTO_Proc = Log.LogOBNOTO_Proc == null
+                            ? (tx, col) => Console.WriteLine("log panel: " + tx.Trim())
+                            : (LogOBNOTO_Delegate)null;
                         break;
                 }
             }
