@@ -23,6 +23,10 @@ namespace Examples
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "intercom": return IntercomExamples.Intercom(args);
+                case "calls": return CallsExamples.Calls(args);
+                case "relay": return CallsExamples.Relay(args);
+                case "lastvto": return CallsExamples.LastVto(args);
+                case "widgets": return CallsExamples.Widgets(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

@@ -12,6 +12,7 @@ namespace Calls
     {
         private readonly string connectionString;
         private readonly object lockDb = new object();
+        private static readonly string[] columns = {"time", "numVTO", "vtoName", "callID", "cmd", "description"};
 
         public CallManager(string dbFile)
         {
@@ -56,7 +57,8 @@ namespace Calls
         }
 
         /// <summary>
-        /// l - ile wierszy, o - wiersze starsze niż id o, c - usuń wiersz o tym id; najnowsze najpierw.
+        /// l - ile wierszy, o - wiersze starsze niż id o, c - usuń wiersz o tym id,
+        /// mode - kolumna, w której szukać tekstu q; najnowsze najpierw.
         /// </summary>
         public List<CallUnit> Query(Dictionary<string, string> dict)
         {
@@ -72,6 +74,9 @@ namespace Calls
             long offsetId = 0;
             if (dict.TryGetValue(HttpConst.OffsetId, out v) && long.TryParse(v, out n))
                 offsetId = n;
+            string mode, q = null;
+            if (dict.TryGetValue(HttpConst.Mode, out mode) && Array.IndexOf(columns, mode) >= 0 && dict.TryGetValue(HttpConst.Query, out q))
+                q = "%" + Uri.UnescapeDataString(q) + "%";
 
             lock (lockDb)
             {
@@ -79,10 +84,12 @@ namespace Calls
                 {
                     con.Open();
                     using (var cmd = new SQLiteCommand("SELECT id, time, numVTO, vtoName, callID, cmd, description FROM " +
-                        HttpConst.CallListTable + " WHERE (@o <= 0 OR id < @o) ORDER BY id DESC LIMIT @l", con))
+                        HttpConst.CallListTable + " WHERE (@o <= 0 OR id < @o)" + (q == null ? "" : " AND " + mode + " LIKE @q") + " ORDER BY id DESC LIMIT @l", con))
                     {
                         cmd.Parameters.AddWithValue("@o", offsetId);
                         cmd.Parameters.AddWithValue("@l", limit);
+                        if (q != null)
+                            cmd.Parameters.AddWithValue("@q", q);
                         using (var r = cmd.ExecuteReader())
                         {
                             while (r.Read())
