@@ -68,18 +68,6 @@ namespace Tests
     /// <summary>Event relay frames (DataSender), the remembered door station, widget search.</summary>
     public class RelayTests
     {
-        static RelayTests()
-        {
-            // Same Mono registry folder as NetworkSettingsTests (whichever class comes first sets it).
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") != null)
-                return;
-            string reg = Path.Combine(Path.GetTempPath(), "hp-registry-" + Process.GetCurrentProcess().Id);
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", reg);
-            EventHandler clean = (s, e) => { if (Directory.Exists(reg)) Directory.Delete(reg, true); };
-            AppDomain.CurrentDomain.DomainUnload += clean;
-            AppDomain.CurrentDomain.ProcessExit += clean;
-        }
-
         [Fact]
         public void FrameRoundTripAndBrokenFrame()
         {
