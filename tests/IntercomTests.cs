@@ -85,7 +85,7 @@ namespace Tests
                 Assert.True(Connected());
                 Assert.True(Vto[0].StartCall());
                 Assert.True(Got(IntercomCmd.InCall));
-                Assert.True(WaitFor(() => Vto[0].LastPanelCode == 180));
+                Assert.True(WaitFor(() => Vto[0].Saw("Invite response | code 180")));
             }
 
             /// <summary>Answer lands only while the call rings (a ring frame may move the state for a moment).</summary>
@@ -158,7 +158,7 @@ namespace Tests
                 rig.Ringing();
                 rig.Man.ServerOBNOTO.HangUP(6091);
                 Assert.True(rig.Got(IntercomCmd.CancelB));
-                Assert.True(WaitFor(() => rig.Vto[0].LastPanelCode == 801 && rig.Vto[0].CallState == "idle"));
+                Assert.True(WaitFor(() => rig.Vto[0].Saw("Invite response | code 801")));
             }
         }
 
@@ -171,7 +171,7 @@ namespace Tests
                 rig.Answer();
                 Assert.True(WaitFor(() => rig.Vto[0].CallState == "talking" && rig.Vto[0].RtpPackets > 0));
                 rig.Man.ServerOBNOTO.HangUP(6091);
-                Assert.True(WaitFor(() => rig.Vto[0].LastPanelAction == "obnoto to vto Bye request"));
+                Assert.True(WaitFor(() => rig.Vto[0].Saw("Bye request")));
                 Assert.True(rig.Got(IntercomCmd.TTL));
                 Assert.False(CallLineBusy.IsBusyLine(6092));
             }
@@ -185,7 +185,7 @@ namespace Tests
                 rig.Ringing();
                 Assert.True(rig.Vto[0].EndCall());
                 Assert.True(rig.Got(IntercomCmd.CancelA));
-                Assert.True(WaitFor(() => rig.Vto[0].LastPanelMethod == "HANGUP_REQ"));
+                Assert.True(WaitFor(() => rig.Vto[0].Saw("HANGUP_REQ")));
             }
         }
 
@@ -196,8 +196,7 @@ namespace Tests
             {
                 rig.Ringing();
                 Assert.True(rig.Vto[1].StartCall());
-                Assert.True(WaitFor(() => rig.Vto[1].LastRetcode == "801"));
-                Assert.Equal("OBNOTO_TO_VTS_EVENT_RSP", rig.Vto[1].LastPanelMethod);
+                Assert.True(WaitFor(() => rig.Vto[1].Saw("OBNOTO_TO_VTS_EVENT_RSP | obnoto to vto event response | code 801 | retcode 801")));
                 Assert.DoesNotContain(rig.Events, e => e.numVTO == 6092);
                 rig.Man.ServerOBNOTO.HangUP(6091);
                 Assert.True(rig.Got(IntercomCmd.CancelB));

@@ -9,6 +9,8 @@
  * Every frame from the panel is printed. RTP packets reaching UDP 20000 are counted.
  */
 using System;
+using System.Collections.Concurrent;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -25,8 +27,8 @@ namespace VtoStandIn
         public Action<string> Print = Console.WriteLine;
         public int RtpPackets;
         public string CallState = "idle";           // idle, ringing, talking
-        public string LastPanelMethod, LastPanelAction, LastRetcode;
-        public int LastPanelCode, Polls;
+        public readonly ConcurrentQueue<string> Seen = new ConcurrentQueue<string>();   // "method | action | code N | retcode R"
+        public int Polls;
 
         readonly string ip, deviceId;
         readonly int number;
@@ -124,16 +126,15 @@ namespace VtoStandIn
                     udp.SendTo(hdr, ep);
                     return;
                 }
-                LastPanelCode = buf[28] * 256 + buf[29];
+                int code = buf[28] * 256 + buf[29];
                 XElement x;
                 try { x = XElement.Parse(xml); }
                 catch (Exception) { return; }
                 string method = Val(x, "header", "method");
                 string action = Val(x, "header", "action");
                 string rcseq = Val(x, "header", "cseq");
-                LastPanelMethod = method;
-                LastPanelAction = action;
-                LastRetcode = Val(x, "content", "retcode");
+                string retcode = Val(x, "content", "retcode");
+                Seen.Enqueue(string.Format("{0} | {1} | code {2} | retcode {3}", method, action, code, retcode));
                 switch (method)
                 {
                     case "OBNOTO_TO_VTS_PREREG_REQ":
@@ -159,8 +160,8 @@ namespace VtoStandIn
                         else if (action == "obnoto to vto Invite response")
                         {
                             if (!string.IsNullOrEmpty(cid)) callId = cid;
-                            if (LastPanelCode == 200) { CallState = "talking"; Print("VTO: call answered"); }
-                            else if (LastPanelCode == 801) CallEnded("the panel rejected the call");
+                            if (code == 200) { CallState = "talking"; Print("VTO: call answered"); }
+                            else if (code == 801) CallEnded("the panel rejected the call");
                             else Print("VTO: panel rings");
                         }
                         break;
@@ -168,10 +169,16 @@ namespace VtoStandIn
                         CallEnded("the panel confirmed the end");
                         break;
                     case "OBNOTO_TO_VTS_EVENT_RSP":
-                        if (LastRetcode == "801") CallEnded("the panel is busy");
+                        if (retcode == "801") CallEnded("the panel is busy");
                         break;
                 }
             }
+        }
+
+        /// <summary>Whether a frame from the panel matched (part of its Seen line).</summary>
+        public bool Saw(string part)
+        {
+            return Seen.Any(l => l.Contains(part));
         }
 
         void CallEnded(string why)
