@@ -24,9 +24,9 @@ namespace WeatherCommon
 		{
 			switch (unit) 
 			{
-				case TemperatureUnit.CELSIUS:
+				case TemperatureUnit.Celcium:
 					return KelvinToCelsius(kelvin);
-				case TemperatureUnit.FAHRENHEIT:
+				case TemperatureUnit.Fahrenheit:
 					return KelvinToFahrenheit(kelvin);
 			}
 			return KelvinToCelsius(kelvin);
@@ -36,21 +36,21 @@ namespace WeatherCommon
 		{
 			switch (src) 
 			{
-				case TemperatureUnit.CELSIUS:
+				case TemperatureUnit.Celcium:
 					switch (dst) 
 					{
-						case TemperatureUnit.CELSIUS:
+						case TemperatureUnit.Celcium:
 							return val;
-						case TemperatureUnit.FAHRENHEIT:
+						case TemperatureUnit.Fahrenheit:
 							return (float) (1.8 * val + 32);
 					}
 					break;
-				case TemperatureUnit.FAHRENHEIT:
+				case TemperatureUnit.Fahrenheit:
 					switch (dst) 
 					{
-						case TemperatureUnit.CELSIUS:
+						case TemperatureUnit.Celcium:
 							return (float) ((val - 32) / 1.8);
-						case TemperatureUnit.FAHRENHEIT:
+						case TemperatureUnit.Fahrenheit:
 							return val;
 					}
 					break;

@@ -1,11 +1,9 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Text;
-using System.Web;
 using System.Xml;
 using System.Xml.Serialization;
 
