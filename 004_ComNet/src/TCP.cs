@@ -73,6 +73,7 @@ namespace ComNet
 							{
 								if (ReciveBufProc != null) ReciveBufProc(buf, rb);
 							}
+							else break;
 						}
 						if (Client.Client.Connected) Client.Client.Close();
 					}

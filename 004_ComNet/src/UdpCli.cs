@@ -45,13 +45,15 @@ namespace ComNet
 			try
 			{
 				port=_port;
-				IPEndPoint localEp=new IPEndPoint(IPAddress.Broadcast,_port);
+				IPBroadCast=IPAddress.Parse(ip);
+				localEp=new IPEndPoint(IPAddress.Broadcast,_port);
 				client=new UdpClient();
 				var local = client.Client.LocalEndPoint;
 				client.Client.Blocking = true;
 				client.Client.Bind(localEp);
 				Thread thr=new Thread(PoolRcvUdp);
 				thr.Name=String.Format("{0}_{1}_{2}","UdpClientThr",ip,port);
+				thr.Start();
 			}
 			catch(Exception){return false;}
 			return true;

@@ -7,11 +7,9 @@ namespace RTP
 	{
 		private System.IO.BinaryWriter bwStream;
 
-		/// <summary>
-		/// The path is ignored and no writer is assigned, so the other methods do nothing.
-		/// </summary>
 		public BinWr(  string fl )
 		{
+			this.bwStream = new System.IO.BinaryWriter( System.IO.File.Open( fl, System.IO.FileMode.Create ) );
 		}
 
 		public void Write( byte[] b )
