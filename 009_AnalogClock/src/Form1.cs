@@ -70,6 +70,7 @@ namespace AnalogClock
 
         private void Form1_Load(object sender, EventArgs e)
         {
+            Bounds = Screen.PrimaryScreen.Bounds;//Maximized без оконного менеджера (X11) не занимает весь экран
             Message2P2 = new Message2P2();
             Message2P2.RcvMessBytesAlertProc += RvcAlert;
             Message2P2.RcvMessBytesStatusProc += RvcStatus;

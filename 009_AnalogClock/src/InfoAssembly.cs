@@ -5,7 +5,7 @@ namespace AnalogClock
         public string nazwa = "Analog Clock";
         public string opis = "ScreenSaver Analog Clock";
         public string version = "1.1.0";
-        public EnumTypScrSaver typ = EnumTypScrSaver.setings;
+        public EnumTypScrSaver typ = EnumTypScrSaver.ANALOGCLOCK;
         public bool setings = false;
     }
 }

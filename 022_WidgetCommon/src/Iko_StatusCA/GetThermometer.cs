@@ -81,7 +81,7 @@ namespace Iko_StatusCA
             }
             string strScale = GetScale(termo);
             string ret;
-            if (termo.view == ViewType.Widget) ret = String.Format(strFormatWgt, val, strScale);
+            if (termo.view == ViewType.Widget) ret = String.Format(strFormatWgt ?? strFormat, val, strScale);
             else ret = String.Format(strFormat, val, strScale);
             return ret;
         }

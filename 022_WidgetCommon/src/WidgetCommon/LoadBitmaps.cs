@@ -15,7 +15,7 @@ namespace WidgetCommon
             if (!System.IO.File.Exists(path)) return null;
             IImage ret=default(IImage);
 
-            IImagingFactory imgFactory = (IImagingFactory)(Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E"))));
+            IImagingFactory imgFactory = new Imaging.ImagingFactory();
             imgFactory.CreateImageFromFile(path, out ret);
             return ret;
         }
