@@ -23,6 +23,7 @@ namespace Examples
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "overlay": return WidgetCommonExamples.Overlay(args);
+                case "weather": return WeatherExamples.Weather(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using WeatherCommon;
 using WeatherModel;
 using XMLSchema;
 using Xunit;
@@ -33,8 +34,13 @@ namespace Tests
         }
     }
 
+    [CollectionDefinition("weather")]
+    public class WeatherCollection : ICollectionFixture<WeatherServerFixture>
+    {
+    }
+
     [Collection("weather")]
-    public class WeatherTests : IClassFixture<WeatherServerFixture>
+    public class WeatherTests
     {
         readonly WeatherServerFixture fx;
 
@@ -43,15 +49,23 @@ namespace Tests
             this.fx = fx;
         }
 
-        static GetWeatherModel Model(string place, params string[] keys)
+        /// <summary>
+        /// A keys file with these keys; ApiKeyReader reads it at the next Init.
+        /// </summary>
+        internal static void Keys(params string[] keys)
         {
             var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             File.WriteAllText(path, "<WeatherConfiguration><ApiKeys>"
                 + string.Concat(Array.ConvertAll(keys, k => "<string>" + k + "</string>")) + "</ApiKeys></WeatherConfiguration>");
             ApiKeyReader.ConfigPath = path;
+        }
+
+        static GetWeatherModel Model(string place, params string[] keys)
+        {
+            Keys(keys);
             var model = new GetWeatherModel();
             model.InitWeather("pl", TemperatureUnit.Celcium, place);
-            File.Delete(path);
+            File.Delete(ApiKeyReader.ConfigPath);
             return model;
         }
 
@@ -119,6 +133,28 @@ namespace Tests
             ex = Assert.Throws<WebException>(() => Model("Atlantis", "key").GetWeatherDaily(1));
             Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)ex.Response).StatusCode);
             Assert.Null(Model("Gdansk").GetWeatherDaily(1));
+        }
+        [Fact]
+        public void TemperatureConversions()
+        {
+            var conv = new TemperatureConversion();
+            Assert.Equal(0f, conv.ConvertFromKelvin(TemperatureUnit.Celcium, 273.15f), 3);
+            Assert.Equal(212f, conv.ConvertFromKelvin(TemperatureUnit.Fahrenheit, 373.15f), 3);
+            Assert.Equal(212f, TemperatureConversion.Convert(100, TemperatureUnit.Celcium, TemperatureUnit.Fahrenheit), 3);
+            Assert.Equal(100f, TemperatureConversion.Convert(212, TemperatureUnit.Fahrenheit, TemperatureUnit.Celcium), 3);
+            Assert.Equal(-7f, TemperatureConversion.Convert(-7, TemperatureUnit.Fahrenheit, TemperatureUnit.Fahrenheit));
+        }
+
+        [Theory]
+        [InlineData(WindSpeedUnit.MS, 10f)]
+        [InlineData(WindSpeedUnit.KPH, 36f)]
+        [InlineData(WindSpeedUnit.Per_Hour, 36f)]
+        [InlineData(WindSpeedUnit.MPH, 22.369f)]
+        [InlineData(WindSpeedUnit.BFT, 11.268f)]
+        [InlineData(WindSpeedUnit.KN, 19.438f)]
+        public void WindSpeedConversions(WindSpeedUnit unit, float kmh)
+        {
+            Assert.Equal(kmh, WindSpeedConversion.Convert(unit, 10f), 2);
         }
     }
 }
