@@ -146,15 +146,16 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(WindSpeedUnit.MS, 10f)]
-        [InlineData(WindSpeedUnit.KPH, 36f)]
-        [InlineData(WindSpeedUnit.Per_Hour, 36f)]
-        [InlineData(WindSpeedUnit.MPH, 22.369f)]
-        [InlineData(WindSpeedUnit.BFT, 11.268f)]
-        [InlineData(WindSpeedUnit.KN, 19.438f)]
-        public void WindSpeedConversions(WindSpeedUnit unit, float kmh)
+        [InlineData(WindSpeedUnit.MS, 10f, "m/s")]
+        [InlineData(WindSpeedUnit.KPH, 36f, "km/h")]
+        [InlineData(WindSpeedUnit.Per_Hour, 36f, "km/h")]
+        [InlineData(WindSpeedUnit.MPH, 22.369f, "mph")]
+        [InlineData(WindSpeedUnit.BFT, 11.268f, "Bft")]
+        [InlineData(WindSpeedUnit.KN, 19.438f, "kn")]
+        public void WindSpeedConversionsAndUnitTexts(WindSpeedUnit unit, float speed, string text)
         {
-            Assert.Equal(kmh, WindSpeedConversion.Convert(unit, 10f), 2);
+            Assert.Equal(speed, WindSpeedConversion.Convert(unit, 10f), 2);
+            Assert.Equal(text, WeatherClock.Weather.WindTxtUnits.Get(new Weather { windSpeedUnit = unit }));
         }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using Common;
+using Microsoft.WindowsCE.Forms;
 
 namespace Const
 {
@@ -18,6 +21,26 @@ namespace Const
         public static bool IsBit(uint stan, uint bit)
         {
             return (stan & bit) != 0;
+        }
+
+        /// <summary>
+        /// Kolor z liczby 0xRRGGBB (nieprzezroczysty).
+        /// </summary>
+        public static Color UInt2Color(uint color)
+        {
+            return Color.FromArgb((int)((color >> 16) & 0xFF), (int)((color >> 8) & 0xFF), (int)(color & 0xFF));
+        }
+
+        /// <summary>
+        /// Czcionka przez LogFont (ClearType): krój font, wysokość w pikselach = rozmiar w punktach przy 96 dpi.
+        /// </summary>
+        public static Font DoLogFont(Font font)
+        {
+            LogFont lf = new LogFont();
+            lf.Height = -(int)(font.SizeInPoints * 96 / 72);
+            lf.FaceName = font.Name;
+            lf.Quality = LogFontQuality.ClearType;
+            return FontTools.FromLogFont(lf);
         }
     }
 }

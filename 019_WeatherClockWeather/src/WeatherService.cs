@@ -101,8 +101,8 @@ namespace WeatherClock.Weather
                 if (ex != null && ex.Response != null)
                 {
                     wRespStatusCode = ((HttpWebResponse) ex.Response).StatusCode;
-                    ErrorWebRequest(ex);
                 }
+                ErrorWebRequest(ex);
             }
             catch (Exception ex)
             {

@@ -41,9 +41,9 @@ namespace WeatherClock.Weather
 
         public void Init(string smymol_lang, Rectangle size, Control ctrl)
         {
-            weather = XMLConfigurationFile.Read<XMLSchema.Weather>(System.IO.File.Exists(@"NANDFlash\TELDEVIA\WeatherClock.exe.config")
-                ? @"NANDFlash\TELDEVIA\WeatherClock.exe.config"
-                : @"NANDFlash\TELDEVIA\WeatherClock.xml");
+            weather = XMLConfigurationFile.Read<XMLSchema.Weather>(System.IO.File.Exists("NANDFlash/TELDEVIA/WeatherClock.exe.config")
+                ? "NANDFlash/TELDEVIA/WeatherClock.exe.config"
+                : "NANDFlash/TELDEVIA/WeatherClock.xml");
 
             if (weather == null)
             {
@@ -53,7 +53,7 @@ namespace WeatherClock.Weather
                               temperatureUnit = TemperatureUnit.Celcium,
                               windSpeedUnit = WindSpeedUnit.Per_Hour
                           };
-                XMLConfigurationFile.Write<XMLSchema.Weather>(weather, @"NANDFlash\TELDEVIA\WeatherClock.exe.config");
+                XMLConfigurationFile.Write<XMLSchema.Weather>(weather, "NANDFlash/TELDEVIA/WeatherClock.exe.config");
             }
 
             ColorFont = Color.White;
@@ -129,16 +129,16 @@ namespace WeatherClock.Weather
         private void DrawPogodaDnia(Graphics gOff, weatherdata pweatherdata, int numDay)
         {
             if (pweatherdata == null) return;
-            TimeOfDay tod = TimeOfDay.d;
+            TimeOfDay tod = TimeOfDay.Day;
             DateTime nowUtcTime = DateTime.UtcNow;
             time time = weatherdata.forecast.time[0];
 
             if (nowUtcTime < DecodeDateTime(weatherdata.sun.rise)
                 || nowUtcTime > DecodeDateTime(weatherdata.sun.set))
             {
-                tod = TimeOfDay.n;
+                tod = TimeOfDay.Night;
             }
-            var bmp = _indexWeather2Bmp.GetBmpWeater(pweatherdata.forecast.time[numDay].symbol.number, WeatherIconSize.s256,
+            var bmp = _indexWeather2Bmp.GetBmpWeater(pweatherdata.forecast.time[numDay].symbol.number, WeatherIconSize.Big,
                 tod);
 
             ImageInfo imf;
@@ -318,7 +318,7 @@ namespace WeatherClock.Weather
             {
                 var ts = DateTime.UtcNow - dtLastUpdateOK;
 
-                if (ts.Minutes >= 1 && ts.Minutes <= 60)
+                if (ts.TotalMinutes >= 1 && ts.TotalMinutes <= 60)
                 {
                 }
                 else
