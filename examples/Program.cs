@@ -22,6 +22,7 @@ namespace Examples
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
+                case "network": return NetworkExamples.Network(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;
