@@ -23,6 +23,7 @@ namespace Examples
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "network": return NetworkExamples.Network(args);
+                case "colour": return ColourExamples.Colour(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

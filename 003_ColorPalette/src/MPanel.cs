@@ -108,12 +108,12 @@ namespace ColorPalette
                         logFont.FaceName = "Arial";
                         logFont.Height = 40;
                         logFont.Quality = LogFontQuality.AntiAliased;
-                        var txtSize = g2.MeasureString(this.Caption, Font.FromLogFont(logFont));
+                        var txtSize = g2.MeasureString(this.Caption, Common.FontTools.FromLogFont(logFont));
                         // Centres the caption: in a 100-pixel-wide panel, a 60-pixel-wide text
                         // starts at x = 20, and y is shifted 2 pixels lower.
                         int x = (int)(this.Width - txtSize.Width) / 2;
                         int y = (int)((this.Height - txtSize.Height) / 2.0f)+2;
-                        g2.DrawString(this.Caption, Font.FromLogFont(logFont), new SolidBrush(this.ForegroundColor), x, y);
+                        g2.DrawString(this.Caption, Common.FontTools.FromLogFont(logFont), new SolidBrush(this.ForegroundColor), x, y);
                     }
                     e.Graphics.DrawImage(tb, 0, 0);
                 }
