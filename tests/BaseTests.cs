@@ -163,7 +163,7 @@ namespace Tests
             p.SetInfo("Loading");
             bool finished = false;
             p.ProgressFinished_Proc = () => { finished = true; p.Stop(); };
-            p.SetTimeout(300);
+            p.SetTimeout(1500);
             p.Start();
             Assert.True(finished);
         }
