@@ -73,6 +73,7 @@ namespace ComNet
 							{
 								if (ReciveBufProc != null) ReciveBufProc(buf, rb);
 							}
+							else break; // 0 байт: удалённая сторона закрыла соединение
 						}
 						if (Client.Client.Connected) Client.Client.Close();
 					}

@@ -19,7 +19,7 @@ namespace FileManager
         private bool stop = false;
 
         public RemoteRESTARTdelegate RemoteRESTART_Proc;
-        public FileManager.CmndFileMngr.CmdFileMmngStanProcesu_Delegate CmdFileMmngStanProcesu_Proc;
+        public FileManager.CmdFileMmngStanProcesu_Delegate CmdFileMmngStanProcesu_Proc;
         public ClientCountDelegate ClientCount_Proc;
         public InfoAutoLogUotFILE_MANAGER_delegate InfoAutoLogUotFILE_MANAGER_Proc;
         string key;

@@ -2,11 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 
-using TCP_Commands;
 using ComNet;
 using DataParser;
 
-using Common;
 
 namespace FileManager.CmdTxRx
 {
@@ -105,16 +103,13 @@ namespace FileManager.CmdTxRx
 
 						Bin2Class<FrameFileMngr> bin2frame = new Bin2Class<FrameFileMngr>();
 						FrameFileMngr convertedFrame = bin2frame.Convert( frame );
-						if(convertedFrame != null)
-						{
-							int lshift = (__lHdr + MakeHDR.__sizeLen + lframe);
-							ShiftBuff( ref ms, lshift );
+						int lshift = (__lHdr + MakeHDR.__sizeLen + lframe);
+						ShiftBuff( ref ms, lshift );
 
-							if( frameProc != null )
-								frameProc( convertedFrame, txInfo );
+						if( (convertedFrame != null) && (frameProc != null) )
+							frameProc( convertedFrame, txInfo );
 
-							if( ms.Length == 0 ) break;
-						}
+						if( ms.Length == 0 ) break;
 					}
 				} while( true );
 			}

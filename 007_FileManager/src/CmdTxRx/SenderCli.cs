@@ -3,7 +3,6 @@ using System.IO;
 using ComNet;
 
 using DataParser;
-using TCP_Commands;
 
 namespace FileManager.CmdTxRx
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 
 using FileManager.CmdTxRx;
-using CommonStuf;
 
 namespace FileManager.CmndFileMngr
 {
@@ -11,7 +10,7 @@ namespace FileManager.CmndFileMngr
 	{
 		private static string CorectPth( string pth )
 		{
-			return Regex.Replace( pth, "/", "\\" );
+			return pth.Replace( '/', Path.DirectorySeparatorChar );
 		}
 		
 		public void Del( SenderSRV srv, byte[] buf, bool root )
@@ -28,7 +27,7 @@ namespace FileManager.CmndFileMngr
 				if( !root )
 				{
 					dir = Path.GetFullPath( dir );
-					var afile = dir.IndexOf( "\\Storage Card\\" );
+					var afile = dir.IndexOf( string.Format( "{0}Storage Card{0}", Path.DirectorySeparatorChar ) );
 					if( afile < 0 )
 					{
 						srv.SendBuf( new SendCmdNoRights().Do( CMD_FILE_MNGR.DEL_DIRECTORY ) );

@@ -1,6 +1,5 @@
 using System.IO;
 
-using CommonStuf;
 using FileManager.CmdTxRx;
 
 namespace FileManager.CmndFileMngr

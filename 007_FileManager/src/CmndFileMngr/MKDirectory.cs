@@ -1,7 +1,6 @@
 using System.IO;
 
 using Common;
-using CommonStuf;
 using FileManager.CmdTxRx;
 
 namespace FileManager.CmndFileMngr

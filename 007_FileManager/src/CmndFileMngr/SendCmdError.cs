@@ -1,4 +1,3 @@
-using TCP_Commands;
 
 namespace FileManager.CmndFileMngr
 {

@@ -1,4 +1,3 @@
-using TCP_Commands;
 using DataParser;
 using FileManager.ToolsCmd;
 

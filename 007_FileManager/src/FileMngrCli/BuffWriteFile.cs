@@ -104,7 +104,7 @@ namespace FileManager.FileMngrCli
         private void ThrSendFile()
             {
             stop = false;
-            using (System.IO.FileStream fs = new System.IO.FileStream(localFile, System.IO.FileMode.Open))
+            using (System.IO.FileStream fs = new System.IO.FileStream(localFile, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                 int len = 0;
                 while (len < fs.Length)

@@ -26,7 +26,7 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
 
         public FileSystemInfo Check(string sfile)
         {
-			sfile = Regex.Replace( sfile, "/", "\\");
+			sfile = sfile.Replace( '/', Path.DirectorySeparatorChar );
 
 			string dirName = null;
 			string fileName="";

@@ -108,7 +108,7 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
       dt = Environment.TickCount;
       try
       {
-        using (FileStream fileStream = new FileStream(filename, FileMode.Open))
+        using (FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
         {
           int cnt = 0;
           for (long i = 0; i < fileStream.Length;)

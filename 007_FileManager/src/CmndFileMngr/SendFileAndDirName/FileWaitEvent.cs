@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 
-using CommonStuf.Const;
 using FileManager.CmdTxRx;
 using DataParser;
 using FileManager.CmndFileMngr.GetRemoteFile;

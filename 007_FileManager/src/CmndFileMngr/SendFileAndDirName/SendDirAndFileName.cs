@@ -4,8 +4,6 @@ using System.Threading;
 
 using FileManager.FileMngrCli;
 using FileManager.CmdTxRx;
-using CommonStuf;
-using CommonStuf.Const;
 using FileManager.CmndFileMngr.GetRemoteFile;
 
 namespace FileManager.CmndFileMngr.SendFileAndDirName
@@ -78,7 +76,12 @@ namespace FileManager.CmndFileMngr.SendFileAndDirName
 			}
 
 			FileInfo[] lfif = new GetFilesList().GetList( dir );
-			if( lfif == null ) return;
+			if( lfif == null )
+			{
+				srv.SendBuf( new SendCmdError().Do( CMD_FILE_MNGR.GET_DIR_LIST ) );
+				KoniecProcesu();
+				return;
+			}
 			
 			SendFileList.Send( srv, lfif );
 			

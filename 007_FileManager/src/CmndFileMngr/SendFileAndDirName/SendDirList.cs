@@ -1,6 +1,5 @@
 using System.IO;
 
-using CommonStuf.Const;
 using FileManager.CmdTxRx;
 using DataParser;
 using FileManager.CmndFileMngr.GetRemoteFile;

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Threading;
 
-using CommonStuf.Const;
 using FileManager.CmdTxRx;
 using DataParser;
 using FileManager.CmndFileMngr.GetRemoteFile;

@@ -49,9 +49,9 @@ namespace FileManager.CmndFileMngr.WriteFile
                 localFile = _localFile;
                 srv = _srv;
 
-                string fixlocalFile = Regex.Replace(_localFile, "/", @"\");
+                string fixlocalFile = _localFile.Replace('/', Path.DirectorySeparatorChar);
                 destFile = localFile;
-                tempFile = string.Format(@"{0}\{1}.tmp", Path.GetDirectoryName(fixlocalFile), Const.Tools.GetMD5String(localFile));
+                tempFile = Path.Combine(Path.GetDirectoryName(fixlocalFile), Const.Tools.GetMD5String(localFile) + ".tmp");
 
 
                 // utwórz nazwe pliku dla nowo nadchodzących danych

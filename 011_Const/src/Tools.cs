@@ -1,0 +1,21 @@
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Const
+{
+    public static class Tools
+    {
+        /// <summary>
+        /// MD5 tekstu (UTF-8) jako 32 znaki szesnastkowe
+        /// </summary>
+        public static string GetMD5String(string tx)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(tx))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+    }
+}
