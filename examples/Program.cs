@@ -22,6 +22,8 @@ namespace Examples
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
+                case "fm-server": return FileManagerExamples.Server(args);
+                case "fm-client": return FileManagerExamples.Client(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;
