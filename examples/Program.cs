@@ -22,6 +22,8 @@ namespace Examples
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
+                case "fm-server": return FileManagerExamples.Server(args);
+                case "fm-client": return FileManagerExamples.Client(args);
                 case "network": return NetworkExamples.Network(args);
                 case "colour": return ColourExamples.Colour(args);
             }
