@@ -24,6 +24,10 @@ namespace Examples
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "overlay": return WidgetCommonExamples.Overlay(args);
                 case "weather": return WeatherExamples.Weather(args);
+                case "fm-server": return FileManagerExamples.Server(args);
+                case "fm-client": return FileManagerExamples.Client(args);
+                case "network": return NetworkExamples.Network(args);
+                case "colour": return ColourExamples.Colour(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using Common;
 using Microsoft.WindowsCE.Forms;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Const
 {
@@ -41,6 +43,19 @@ namespace Const
             lf.FaceName = font.Name;
             lf.Quality = LogFontQuality.ClearType;
             return FontTools.FromLogFont(lf);
+        }
+
+        /// <summary>
+        /// MD5 tekstu (UTF-8) jako 32 znaki szesnastkowe
+        /// </summary>
+        public static string GetMD5String(string tx)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(tx))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
         }
     }
 }
