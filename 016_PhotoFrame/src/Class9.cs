@@ -12,6 +12,6 @@ namespace PhotoFrame
         public string opis = "ScreenSaver Photo Frame";
         public string version = "1.5.0";
         public Boolean setings = true;
-        public EnumTypScrSaver typ = EnumTypScrSaver.BMP;
+        public EnumTypScrSaver typ = EnumTypScrSaver.FOTOFRAME;
     }
 }

@@ -13,9 +13,10 @@ namespace PhotoFrame
         private string ConfigPthName()
         {
              Assembly asm = Assembly.GetExecutingAssembly();
-             String configPthName = asm.GetName().CodeBase;
+             String configPthName = asm.Location;
         
-            return configPthName += ".config";
+            // nie ".config": Mono czyta PhotoFrame.exe.config jako konfigurację aplikacji i XmlSerializer przestaje działać
+            return configPthName += ".cfg";
         }
 
         public void WriteCFG(ClassCFG cfg)

@@ -85,12 +85,12 @@ namespace PhotoFrame {
       lfBig.FaceName = "Arial";
       lfBig.Height = 100;
       lfBig.Quality = LogFontQuality.AntiAliased;
-      fnlfBIG = Font.FromLogFont(lfBig);
+      fnlfBIG = Common.FontTools.FromLogFont(lfBig);
       LogFont lfMedium = new LogFont();
       lfMedium.FaceName = "Arial";
       lfMedium.Height = 20;
       lfMedium.Quality = LogFontQuality.AntiAliased;
-      fnlfMEDIUM = Font.FromLogFont(lfMedium);
+      fnlfMEDIUM = Common.FontTools.FromLogFont(lfMedium);
 
       InitializeComponent();
       CmdLinePrms(args);
@@ -128,6 +128,8 @@ namespace PhotoFrame {
       // DrawImage; the finally block shows whatever was drawn even if a step throws.
       using(Bitmap bmpOffscr = new Bitmap(ClientRectangle.Width, ClientRectangle.Height)) {
         using(Graphics gOff = Graphics.FromImage(bmpOffscr)) {
+          // nowa bitmapa w Mono jest przezroczysta (w CE czarna): bez tego zostaje poprzedni obrazek
+          gOff.Clear(BackColor);
           try {
             if(BmpSystemMsg != null) {
               // Centres the picture at its own size; a picture larger than the client gets
@@ -185,10 +187,10 @@ namespace PhotoFrame {
       try {
         // The memory-card folder is tried first and the relative Resources folder second; if
         // neither exists there is nothing to show.
-        String path = @"Storage Card\Pictures\";
+        String path = "Storage Card/Pictures/";
         // *** jeżeli nie ma w devicesdie to sprawdzam czy na kompie w oknach
         if(!Directory.Exists(path)) {
-          path = @"Resources\screenSaver\Album\";
+          path = "Resources/screenSaver/Album/";
           if(!Directory.Exists(path)) {
             return false;
           }
@@ -219,6 +221,8 @@ namespace PhotoFrame {
       // The config is read before the folder check, so cfg.speed is loaded even when no pictures
       // exist.
       new Config().ReadCFG(ref cfg);
+      // Maximized bez menedżera okien (X11) nie zajmuje ekranu; Resize stąd pokazuje suwak (cfg) już z cfg.speed
+      Bounds = Screen.PrimaryScreen.Bounds;
       if (!LoadPicFilesFromDirectory()) {
         msgInfo = PIC_NOT_FOUND;
         fnlfAct = fnlfBIG;
@@ -234,6 +238,20 @@ namespace PhotoFrame {
     }
 
     private delegate void DelegacjaRefreshAlert();
+
+    /// <summary>
+    /// odświeża ekran (alerty, status) w wątku formularza
+    /// </summary>
+    private void RefreshAlert() {
+      if(!IsHandleCreated) {
+        return;
+      }
+      if(InvokeRequired) {
+        BeginInvoke(new DelegacjaRefreshAlert(RefreshAlert));
+        return;
+      }
+      Refresh();
+    }
 
     private void RvcAlert(Object obj) {
       messagesSaver = (BuffMessagesSaver)obj;

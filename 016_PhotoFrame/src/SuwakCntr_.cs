@@ -113,7 +113,7 @@ namespace PhotoFrame {
         // NONANTIALIASED_QUALITY - Font is never antialiased.
         // PROOF_QUALITY - Character quality of the font is more important than exact matching of the logical-font attributes.
 
-        Font f = Font.FromLogFont(myLogFont);
+        Font f = Common.FontTools.FromLogFont(myLogFont);
         SizeF sz = pe.Graphics.MeasureString(tx, f);
         Int32 x = 0, y = 0;
         // Horizontal: the caption sits one text height plus 2 below the top; vertical: 3 pixels

@@ -5,5 +5,4 @@ using System.Windows.Forms;
    {
         public delegate void FormRefreshDelegate(Bitmap bmp);
         public delegate void ZmianaSuwakaDelegate(int procent);
-        public delegate void PodmianTxtSuwakaDelegate(int procent, ref string _tx);
 }
