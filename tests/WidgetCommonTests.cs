@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Screensavers")]
     public class WidgetCommonTests
     {
         class Named : IImage
@@ -168,7 +169,7 @@ namespace Tests
             Assert.NotEqual(disarmed.ToArgb(), armed.ToArgb());
         }
 
-        static bool Loaded(DrawStatus ds)
+        internal static bool Loaded(DrawStatus ds)
         {
             return typeof(DrawStatus).GetField("widgets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ds) != null;
         }
