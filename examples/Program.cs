@@ -26,6 +26,7 @@ namespace Examples
                 case "fm-client": return FileManagerExamples.Client(args);
                 case "network": return NetworkExamples.Network(args);
                 case "colour": return ColourExamples.Colour(args);
+                case "overlay": return WidgetCommonExamples.Overlay(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -16,6 +17,22 @@ namespace Const
                 foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(tx))) sb.Append(b.ToString("x2"));
                 return sb.ToString();
             }
+        }
+
+        /// <summary>
+        /// Milisekundy od startu systemu (GetTickCount).
+        /// </summary>
+        public static int Ticks()
+        {
+            return Environment.TickCount;
+        }
+
+        /// <summary>
+        /// Czy w stanie jest ustawiony bit (maska) bit.
+        /// </summary>
+        public static bool IsBit(uint stan, uint bit)
+        {
+            return (stan & bit) != 0;
         }
     }
 }
