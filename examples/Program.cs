@@ -27,6 +27,7 @@ namespace Examples
                 case "network": return NetworkExamples.Network(args);
                 case "colour": return ColourExamples.Colour(args);
                 case "overlay": return WidgetCommonExamples.Overlay(args);
+                case "intercom": return IntercomExamples.Intercom(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;
