@@ -10,6 +10,19 @@ namespace Const
     public static class Tools
     {
         /// <summary>
+        /// MD5 tekstu (UTF-8) jako 32 znaki szesnastkowe
+        /// </summary>
+        public static string GetMD5String(string tx)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(tx))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+
+        /// <summary>
         /// Milisekundy od startu systemu (GetTickCount).
         /// </summary>
         public static int Ticks()
@@ -23,6 +36,17 @@ namespace Const
         public static bool IsBit(uint stan, uint bit)
         {
             return (stan & bit) != 0;
+        }
+
+        /// <summary>
+        /// Pierwsze len bajtów jako tekst szesnastkowy (małe litery, bez odstępów).
+        /// </summary>
+        public static string ByteArrayToHexString(byte[] buf, int len)
+        {
+            StringBuilder sb = new StringBuilder(len * 2);
+            for (int i = 0; i < len && i < buf.Length; i++)
+                sb.Append(buf[i].ToString("x2"));
+            return sb.ToString();
         }
 
         /// <summary>
@@ -43,19 +67,6 @@ namespace Const
             lf.FaceName = font.Name;
             lf.Quality = LogFontQuality.ClearType;
             return FontTools.FromLogFont(lf);
-        }
-
-        /// <summary>
-        /// MD5 tekstu (UTF-8) jako 32 znaki szesnastkowe
-        /// </summary>
-        public static string GetMD5String(string tx)
-        {
-            using (MD5 md5 = MD5.Create())
-            {
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(tx))) sb.Append(b.ToString("x2"));
-                return sb.ToString();
-            }
         }
     }
 }
