@@ -16,6 +16,7 @@ namespace Tests
     {
         public WeatherServer.Server Server;
         public int Port;
+        readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
 
         public WeatherServerFixture()
         {
@@ -31,6 +32,7 @@ namespace Tests
         public void Dispose()
         {
             Server.Stop();
+            WebRequest.DefaultWebProxy = proxy;
         }
     }
 
