@@ -17,11 +17,12 @@ namespace Examples
             switch (args[0])
             {
                 case "log": return BaseExamples.Log(args);
-                case "version": return BaseExamples.Version(args);
+                case "version": return args.Length > 1 ? CoreExamples.NativeVersion(args) : BaseExamples.Version(args);
                 case "binwr": return BaseExamples.BinWrite(args);
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
+                case "backlight": return CoreExamples.Backlight(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

@@ -20,6 +20,48 @@ namespace Norvinia.Integra.TELDEVIA
         TruncateExisting = 5
     }
 
+	/// <summary>
+	/// coredll calls Backlight makes: the BKL1: driver through CreateFile and DeviceIoControl, and
+	/// the named event that tells of a level change.
+	/// </summary>
+	static class NativeMethods
+	{
+		/// <summary>
+		/// Driver control codes, CTL_CODE(FILE_DEVICE_UNKNOWN, 0x801 / 0x802, METHOD_BUFFERED, FILE_ANY_ACCESS).
+		/// </summary>
+		public const uint IOCTL_BKL_SET_SETTINGS = 0x00222004;
+		public const uint IOCTL_BKL_GET_BRIGHTNESS = 0x00222008;
+
+		/// <summary>
+		/// Levels for mains and battery power; a level is taken only when its flag is set.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct BKL_SETTINGS_INFO
+		{
+			public uint dwBrightness_ExPower;
+			public bool fEnable_ExPower;
+			public uint dwBrightness_Battery;
+			public bool fEnable_Battery;
+		}
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		public static extern IntPtr CreateFile(string lpFileName, uint dwDesiredAccess, uint dwShareMode,
+			IntPtr lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		public static extern bool DeviceIoControl(IntPtr hDevice, uint dwIoControlCode, IntPtr lpInBuffer, int nInBufferSize,
+			IntPtr lpOutBuffer, int nOutBufferSize, ref uint lpBytesReturned, IntPtr lpOverlapped);
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		public static extern IntPtr CreateEvent(IntPtr lpEventAttributes, bool bManualReset, bool bInitialState, string lpName);
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		public static extern bool SetEvent(IntPtr hEvent);
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		public static extern bool CloseHandle(IntPtr hObject);
+	}
+
 	static class NativeMethodsTest
 	{
 
