@@ -23,6 +23,7 @@ namespace Examples
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "backlight": return CoreExamples.Backlight(args);
+                case "sound": return SoundExamples.Sound(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;

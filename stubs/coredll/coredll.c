@@ -7,6 +7,8 @@
  * - GetFileVersionInfoSize/GetFileVersionInfo/VerQueryValue("\\"): the PE version resource
  *   (VS_VERSIONINFO) of a file and its VS_FIXEDFILEINFO block.
  * - SetCursor: no pointer here, so the previous cursor is always none.
+ * - waveOutOpen/Write/SetVolume/Close: the wave output device writes the PCM it gets, scaled by its
+ *   volume, into a WAV file named by COREDLL_WAVE_FILE (default "waveout.wav" in the working folder).
  */
 #include <errno.h>
 #include <stdint.h>
@@ -223,4 +225,118 @@ int VerQueryValue(const unsigned char *buffer, const char *subBlock, void **bloc
     *block = (void *)value;
     *len = valueLength;
     return 1;
+}
+
+/* ---- wave output: PCM into a WAV file ---- */
+
+typedef struct {
+    uint16_t wFormatTag, nChannels;
+    uint32_t nSamplesPerSec, nAvgBytesPerSec;
+    uint16_t nBlockAlign, wBitsPerSample, cbSize;
+} WAVEFORMATEX;
+
+typedef struct {
+    char *lpData;
+    uint32_t dwBufferLength, dwBytesRecorded;
+    uintptr_t dwUser;
+    uint32_t dwFlags, dwLoops;
+    void *lpNext;
+    uintptr_t reserved;
+} WAVEHDR;
+
+typedef struct {
+    FILE *file;
+    uint32_t volume, data;
+    uint16_t bits, channels;
+} WAVEOUT;
+
+#define MMSYSERR_NOERROR 0
+#define MMSYSERR_INVALHANDLE 5
+#define MMSYSERR_INVALPARAM 11
+#define WAVERR_BADFORMAT 32
+#define WHDR_DONE 1
+
+static uint32_t device_volume = 0xFFFFFFFFu;
+
+static void wr32(FILE *f, uint32_t v) { unsigned char b[4] = { v, v >> 8, v >> 16, v >> 24 }; fwrite(b, 1, 4, f); }
+static void wr16(FILE *f, uint16_t v) { unsigned char b[2] = { v, v >> 8 }; fwrite(b, 1, 2, f); }
+
+int waveOutOpen(intptr_t *handle, uint32_t device, const WAVEFORMATEX *format, intptr_t callback,
+                intptr_t instance, uint32_t flags)
+{
+    if (handle == NULL || format == NULL)
+        return MMSYSERR_INVALPARAM;
+    if (format->wFormatTag != 1 || (format->wBitsPerSample != 8 && format->wBitsPerSample != 16))
+        return WAVERR_BADFORMAT;
+    const char *name = getenv("COREDLL_WAVE_FILE");
+    WAVEOUT *wo = calloc(1, sizeof(WAVEOUT));
+    if (wo == NULL || (wo->file = fopen(name != NULL && *name ? name : "waveout.wav", "wb")) == NULL) {
+        free(wo);
+        return MMSYSERR_INVALPARAM;
+    }
+    wo->volume = device_volume;
+    wo->bits = format->wBitsPerSample;
+    wo->channels = format->nChannels;
+    fwrite("RIFF", 1, 4, wo->file);
+    wr32(wo->file, 36);
+    fwrite("WAVEfmt ", 1, 8, wo->file);
+    wr32(wo->file, 16);
+    wr16(wo->file, 1);
+    wr16(wo->file, format->nChannels);
+    wr32(wo->file, format->nSamplesPerSec);
+    wr32(wo->file, format->nSamplesPerSec * format->nBlockAlign);
+    wr16(wo->file, format->nBlockAlign);
+    wr16(wo->file, format->wBitsPerSample);
+    fwrite("data", 1, 4, wo->file);
+    wr32(wo->file, 0);
+    fflush(wo->file);
+    *handle = (intptr_t)wo;
+    return MMSYSERR_NOERROR;
+}
+
+int waveOutWrite(intptr_t handle, WAVEHDR *header, uint32_t size)
+{
+    WAVEOUT *wo = (WAVEOUT *)handle;
+    if (wo == NULL)
+        return MMSYSERR_INVALHANDLE;
+    if (header == NULL || size < sizeof(WAVEHDR))
+        return MMSYSERR_INVALPARAM;
+    uint32_t left = wo->volume & 0xFFFF, right = wo->volume >> 16, step = wo->bits / 8;
+    uint32_t length = header->dwBufferLength - header->dwBufferLength % step;
+    for (uint32_t i = 0; i < length; i += step) {
+        int32_t scale = wo->channels == 2 && (i / step) % 2 ? right : left;
+        if (wo->bits == 16)
+            wr16(wo->file, (uint16_t)(int16_t)((int16_t)rd16((const unsigned char *)header->lpData + i) * scale / 0xFFFF));
+        else
+            fputc(128 + ((unsigned char)header->lpData[i] - 128) * scale / 0xFFFF, wo->file);
+    }
+    wo->data += length;
+    fseek(wo->file, 4, SEEK_SET);
+    wr32(wo->file, 36 + wo->data);
+    fseek(wo->file, 40, SEEK_SET);
+    wr32(wo->file, wo->data);
+    fseek(wo->file, 0, SEEK_END);
+    fflush(wo->file);
+    header->dwFlags |= WHDR_DONE;
+    return MMSYSERR_NOERROR;
+}
+
+/* A null handle sets the device's volume (low word left, high word right). */
+int waveOutSetVolume(intptr_t handle, uint32_t volume)
+{
+    if (handle == 0)
+        device_volume = volume;
+    else
+        ((WAVEOUT *)handle)->volume = volume;
+    return MMSYSERR_NOERROR;
+}
+
+int waveOutClose(intptr_t handle)
+{
+    WAVEOUT *wo = (WAVEOUT *)handle;
+    if (wo == NULL)
+        return MMSYSERR_INVALHANDLE;
+    fclose(wo->file);
+    free(wo);
+    return MMSYSERR_NOERROR;
 }

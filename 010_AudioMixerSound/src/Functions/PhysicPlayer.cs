@@ -37,6 +37,19 @@ namespace AudioMixer.Sound.Functions
             streamRead = fl;
         }
 
+        /// <summary>
+        /// Mono's SoundPlayer plays on in its own thread until stopped, and a second play of the same
+        /// player runs beside the first on one ALSA device. As PlaySound on the device, a new play ends
+        /// the one before: the player stops and a new one takes the same stream from its start.
+        /// </summary>
+        private void NewPlayer()
+        {
+            var ms = SoundPlayer.Stream;
+            SoundPlayer.Stop();
+            ms.Position = 0;
+            SoundPlayer = new SoundPlayer(ms);
+        }
+
         private bool IsPlayerReady()
         {
             if (Mute || !ResourceBufforLoaded)
@@ -51,6 +64,7 @@ namespace AudioMixer.Sound.Functions
         {
             if (IsPlayerReady())
             {
+                NewPlayer();
                 SoundPlayer.PlayLooping();
             }
         }
@@ -66,8 +80,8 @@ namespace AudioMixer.Sound.Functions
             {
                 try
                 {
-                    SoundPlayer.Stream.Position = 0;
-                    SoundPlayer.Play();
+                    NewPlayer();
+                    SoundPlayer.PlaySync();
                     SoundBroker.FinishedPlayOnceSound();
                 }
                 catch
@@ -79,6 +93,7 @@ namespace AudioMixer.Sound.Functions
 
         protected void PlayTest()
         {
+            NewPlayer();
             SoundPlayer.Play();
         }
 
@@ -86,6 +101,7 @@ namespace AudioMixer.Sound.Functions
         {
             if (IsPlayerReady())
             {
+                NewPlayer();
                 SoundPlayer.Play();
             }
         }

@@ -54,7 +54,7 @@ namespace AudioMixer.Sound.Functions
             {
                 for (var i = 0; i < silent; i++)
                 {
-                    writer.Write(0);
+                    writer.Write((short)0);
                 }
             }
         }

@@ -269,7 +269,7 @@ namespace App.Sound
                 }
                 else if (TestTemporaty(MaskaSound.FLS_ALRM_FIRE))
                 {
-                    TeldeviaSound.Instance.SoundAlarm.Stop();
+                    TeldeviaSound.Instance.SoundFireAlarm.Stop();
                 }
             }
             temporaryState = actualyState;
