@@ -48,17 +48,18 @@ namespace Examples
                     return 0;
                 case "state":
                     MaskaSound fl;
+                    string name;
                     switch (a[2])
                     {
-                        case "twe": fl = MaskaSound.FLS_TWE; break;
-                        case "twy10": fl = MaskaSound.FLS_TWY_Less_10s; break;
-                        case "twy": fl = MaskaSound.FLS_TWY_More_10s; break;
-                        case "alarm": fl = MaskaSound.FLS_ALRMY; break;
-                        case "fire": fl = MaskaSound.FLS_ALRM_FIRE; break;
+                        case "twe": fl = MaskaSound.FLS_TWE; name = "FLS_TWE"; break;
+                        case "twy10": fl = MaskaSound.FLS_TWY_Less_10s; name = "FLS_TWY_Less_10s"; break;
+                        case "twy": fl = MaskaSound.FLS_TWY_More_10s; name = "FLS_TWY_More_10s"; break;
+                        case "alarm": fl = MaskaSound.FLS_ALRMY; name = "FLS_ALRMY"; break;
+                        case "fire": fl = MaskaSound.FLS_ALRM_FIRE; name = "FLS_ALRM_FIRE"; break;
                         default: Console.WriteLine("unknown state " + a[2]); return 2;
                     }
                     const int partition = 1;
-                    Console.WriteLine("Set({0}, {1}), PoolState()", partition, fl);
+                    Console.WriteLine("Set({0}, {1}), PoolState()", partition, name);
                     SwitchSoundsObjects.Set(partition, fl);
                     sounds.PoolState();
                     Wait(double.Parse(a[3], CultureInfo.InvariantCulture));

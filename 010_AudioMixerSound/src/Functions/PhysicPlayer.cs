@@ -8,6 +8,8 @@ namespace AudioMixer.Sound.Functions
     {
         private SoundPlayer SoundPlayer;
         private bool streamRead;
+        private Thread playThread;
+        private volatile bool looping;
 
         internal PhysicPlayer()
         {
@@ -37,19 +39,6 @@ namespace AudioMixer.Sound.Functions
             streamRead = fl;
         }
 
-        /// <summary>
-        /// Mono's SoundPlayer plays on in its own thread until stopped, and a second play of the same
-        /// player runs beside the first on one ALSA device. As PlaySound on the device, a new play ends
-        /// the one before: the player stops and a new one takes the same stream from its start.
-        /// </summary>
-        private void NewPlayer()
-        {
-            var ms = SoundPlayer.Stream;
-            SoundPlayer.Stop();
-            ms.Position = 0;
-            SoundPlayer = new SoundPlayer(ms);
-        }
-
         private bool IsPlayerReady()
         {
             if (Mute || !ResourceBufforLoaded)
@@ -60,12 +49,40 @@ namespace AudioMixer.Sound.Functions
             return true;
         }
 
+        /// <summary>
+        /// Mono's SoundPlayer plays each Play/PlayLooping in a thread of its own, and a new play of the
+        /// same player runs beside the one before on one ALSA device. As PlaySound on the device, a new
+        /// play ends the one before: here the sound plays in one thread, started when the previous ended.
+        /// </summary>
+        private void StartPlay(bool loop, SoundBroker.BroadCastDelegate finished)
+        {
+            Stop();
+            looping = loop;
+            playThread = new Thread(() =>
+            {
+                try
+                {
+                    do
+                    {
+                        SoundPlayer.PlaySync();
+                    } while (looping);
+                    if (finished != null)
+                    {
+                        finished();
+                    }
+                }
+                catch
+                { }
+            });
+            playThread.IsBackground = true;
+            playThread.Start();
+        }
+
         protected void PlayLooping()
         {
             if (IsPlayerReady())
             {
-                NewPlayer();
-                SoundPlayer.PlayLooping();
+                StartPlay(true, null);
             }
         }
 
@@ -76,33 +93,19 @@ namespace AudioMixer.Sound.Functions
                 return;
             }
 
-            new Thread(() =>
-            {
-                try
-                {
-                    NewPlayer();
-                    SoundPlayer.PlaySync();
-                    SoundBroker.FinishedPlayOnceSound();
-                }
-                catch
-                { }
-
-            }).Start();
-           
+            StartPlay(false, SoundBroker.FinishedPlayOnceSound);
         }
 
         protected void PlayTest()
         {
-            NewPlayer();
-            SoundPlayer.Play();
+            StartPlay(false, null);
         }
 
         internal void PlayOnce()
         {
             if (IsPlayerReady())
             {
-                NewPlayer();
-                SoundPlayer.Play();
+                StartPlay(false, null);
             }
         }
 
@@ -110,7 +113,12 @@ namespace AudioMixer.Sound.Functions
         {
             if (SoundPlayer != null)
             {
+                looping = false;
                 SoundPlayer.Stop();
+                if (playThread != null && playThread != Thread.CurrentThread)
+                {
+                    playThread.Join();
+                }
             }
         }
 
