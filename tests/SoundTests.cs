@@ -22,6 +22,7 @@ namespace Tests
         static SoundTests()
         {
             Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("COREDLL_WAVE_FILE", Path.Combine(dir, "voice.wav"));
             WavFileLoader.ResourcesLoader = new FolderResourcesLoader(dir);
             TeldeviaSound.Instance.LoadFromFile();
         }
@@ -121,6 +122,21 @@ namespace Tests
                 }
             }
             return false;
+        }
+
+        [Fact]
+        public void VoiceGoesToTheWaveOutputAs16kHzPcm()
+        {
+            var pcm = new byte[3200];
+            for (int i = 0; i < pcm.Length; i += 2)
+            {
+                BitConverter.GetBytes((short)(i - 1600)).CopyTo(pcm, i);
+            }
+            TeldeviaSound.Instance.SoundIntercomVoice.Play(pcm);
+            var wav = File.ReadAllBytes(Path.Combine(dir, "voice.wav"));
+            Assert.Equal(16000, BitConverter.ToInt32(wav, 24));
+            Assert.Equal(pcm.Length, BitConverter.ToInt32(wav, 40));
+            Assert.Equal(pcm, wav.Skip(44).ToArray());
         }
 
         private static bool OneShotFinishes(Action play, int ms)
