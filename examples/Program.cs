@@ -17,12 +17,14 @@ namespace Examples
             switch (args[0])
             {
                 case "log": return BaseExamples.Log(args);
-                case "version": return BaseExamples.Version(args);
+                case "version": return args.Length > 1 ? CoreExamples.NativeVersion(args) : BaseExamples.Version(args);
                 case "binwr": return BaseExamples.BinWrite(args);
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "weather": return WeatherExamples.Weather(args);
+                case "backlight": return CoreExamples.Backlight(args);
+                case "sound": return SoundExamples.Sound(args);
                 case "fm-server": return FileManagerExamples.Server(args);
                 case "fm-client": return FileManagerExamples.Client(args);
                 case "network": return NetworkExamples.Network(args);
