@@ -223,13 +223,13 @@ namespace ComNet
 				{
 					lstCli.Add(cli);
 
-					cli.Start();
 		            if (NewClientTcpProc != null) NewClientTcpProc(cli);
 				    cli.ConnectLostProc += delegate
 				    {
 				        cli.Stop();
 				        lstCli.Remove(cli);
 				    };
+					cli.Start(); // только после подписки обработчиков: иначе сразу отключившийся клиент закроет сокет до них
 				}
 			}
 			}catch(Exception){}
