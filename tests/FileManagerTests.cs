@@ -28,7 +28,8 @@ namespace Tests
         public FileManagerServer()
         {
             Directory.CreateDirectory(Dir);
-            Port = Enumerable.Range(21100, 100).First(p =>
+            int pid = System.Diagnostics.Process.GetCurrentProcess().Id; // suites run at once start at other ports
+            Port = Enumerable.Range(0, 100).Select(i => 21100 + (pid + i) % 100).First(p =>
             {
                 try { var l = new TcpListener(IPAddress.Any, p); l.Start(); l.Stop(); return true; }
                 catch (SocketException) { return false; }
