@@ -17,12 +17,14 @@ namespace Examples
             switch (args[0])
             {
                 case "log": return BaseExamples.Log(args);
-                case "version": return BaseExamples.Version(args);
+                case "version": return args.Length > 1 ? CoreExamples.NativeVersion(args) : BaseExamples.Version(args);
                 case "binwr": return BaseExamples.BinWrite(args);
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
                 case "intercom": return IntercomExamples.Intercom(args);
+                case "backlight": return CoreExamples.Backlight(args);
+                case "sound": return SoundExamples.Sound(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;
