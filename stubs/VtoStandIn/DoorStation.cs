@@ -7,6 +7,7 @@
  * header echoing the poll's cseq. StartCall rings the panel (answerControl with a numeric callid and
  * the audio/video streams, repeated every 2 s while the call lasts), EndCall ends it (control80211).
  * Every frame from the panel is printed. RTP packets reaching UDP 20000 are counted.
+ * Lock (DoorLock) serves the unlock steps on TCP 5000 and the discovery answer on UDP 37810.
  */
 using System;
 using System.Collections.Concurrent;
@@ -29,6 +30,7 @@ namespace VtoStandIn
         public string CallState = "idle";           // idle, ringing, talking
         public readonly ConcurrentQueue<string> Seen = new ConcurrentQueue<string>();   // "method | action | code N | retcode R"
         public int Polls;
+        public DoorLock Lock;
 
         readonly string ip, deviceId;
         readonly int number;
@@ -58,6 +60,10 @@ namespace VtoStandIn
             new Thread(() => Loop(rtp, (ep, b, n) => Interlocked.Increment(ref RtpPackets))) { IsBackground = true }.Start();
             keep = new Timer(o => KeepCall(), null, 2000, 2000);
             Print(string.Format("VTO {0} number {1} device {2}: UDP {3}, RTP {4}", ip, number, deviceId, Port, RtpPort));
+            Lock = new DoorLock(ip, string.Format("02:00:7f:00:{0:x2}:{1:x2}", number >> 8 & 0xff, number & 0xff), "VTO stand-in", "1.0.0")
+                { Print = s => Print(s) };
+            try { Lock.Start(); }
+            catch (SocketException e) { Print("VTO: no unlock/discovery on " + ip + ": " + e.Message); Lock = null; }
         }
 
         public void Stop()
@@ -65,6 +71,7 @@ namespace VtoStandIn
             keep.Dispose();
             udp.Close();
             rtp.Close();
+            if (Lock != null) Lock.Stop();
         }
 
         Socket Bind(int port, bool reuse)

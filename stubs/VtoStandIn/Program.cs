@@ -1,6 +1,7 @@
 /*
  * Stands in for the door station (VTO) device: VtoStandIn IP NUMBER DEVICEID
  * (e.g. 127.0.0.2 6091 VTO6091A). Lines on standard input: call, end, rtp, quit.
+ * Besides UDP 13801 it serves the unlock steps (TCP 5000) and the discovery answer (UDP 37810).
  */
 using System;
 

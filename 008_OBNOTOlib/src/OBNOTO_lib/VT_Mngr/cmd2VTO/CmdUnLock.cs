@@ -88,9 +88,14 @@ namespace OBNOTO_lib.VT_Mngr.cmd2VTO
             }
             if (buffSend == null)
                 return;
-            if (!IPA_Cli_5000.Send(buffSend))
-                return;
+            // Wait przed wysłaniem: odpowiedź może przyjść, zanim Send wróci
+            UNLOCK_STATE sent = this.UnlockState;
             this.UnlockState = UNLOCK_STATE.Wait;
+            if (!IPA_Cli_5000.Send(buffSend))
+            {
+                this.UnlockState = sent;
+                return;
+            }
             this.lastSend = Environment.TickCount;
         }
         public void StarUnLock()
@@ -108,7 +113,7 @@ namespace OBNOTO_lib.VT_Mngr.cmd2VTO
                 byte[] hdrRcv;
                 string json;
                 RcvBuf.Parse2Hdr_and_Data(
-                PortUnLock, buf, 
+                PortUnLock, buf, l,
                 out hdrRcv, out json);
                 string s3 = Const.Tools.ByteArrayToHexString(hdrRcv, hdrRcv.Length);
                 OBNOTO_lib.Log.AddOBNOTO("VTO rcv hdr", s3, System.Drawing.Color.DarkRed);
