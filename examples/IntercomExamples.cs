@@ -32,6 +32,13 @@ namespace Examples
             {
                 var c = cli;
                 c.DebugStateVTO += st => Console.WriteLine("VTO {0}: {1}", c.IP_VTO, IntercomStateDescription.Get(st));
+                OBNOTO_lib.ToolsVTO.Classes.RootObject shown = null;
+                c.DebugStateVTO += st =>
+                {
+                    var info = c.VtoInfo;
+                    if (info != null && info != shown)
+                        Console.WriteLine("VTO {0} info: {1}", c.IP_VTO, new OBNOTO_lib.JSON.JSON_Prepare().Serialize(shown = info));
+                };
                 c.RegisterIntercomPanelToVTOCli(f => Console.WriteLine("event {0} VTO {1} ({2}) callid {3} #{4}",
                     f.cmd, f.numVTO, f.vtoName, f.callID, f.count));
             }
