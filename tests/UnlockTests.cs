@@ -109,16 +109,19 @@ namespace Tests
         {
             WithDoor((door, l) =>
             {
-                // VTO_Client asks one door station at a time under this lock; the answers come back to the shared port 37810.
+                // VTO_Client asks one door station at a time under this lock, a new socket on the shared port 37810 per try
+                // (Mono binds with SO_REUSEPORT: an answer may reach an older socket of that port, which then closes).
                 Interlocked.CompareExchange(ref GetVtoVer.lockSend, new object(), null);
                 lock (GetVtoVer.lockSend)
                 {
                     RootObject got = null;
-                    using (var done = new ManualResetEvent(false))
+                    var done = new ManualResetEvent(false);
+                    for (int i = 0; i < 10 && got == null; i++)
                     {
                         new GetVtoVer().SendDeviceInfo(Ip, o => { got = o; done.Set(); });
-                        Assert.True(done.WaitOne(5000));
+                        done.WaitOne(1000);
                     }
+                    Assert.NotNull(got);
                     Assert.Equal(Mac, got.mac);
                     Assert.Equal("client.notifyDevInfo", got.method);
                 }
