@@ -22,9 +22,14 @@ namespace Examples
                 case "progress": return BaseExamples.Progress(args);
                 case "udp": return BaseExamples.Udp(args);
                 case "udplog": return BaseExamples.UdpLog(args);
-                case "intercom": return IntercomExamples.Intercom(args);
                 case "backlight": return CoreExamples.Backlight(args);
                 case "sound": return SoundExamples.Sound(args);
+                case "fm-server": return FileManagerExamples.Server(args);
+                case "fm-client": return FileManagerExamples.Client(args);
+                case "network": return NetworkExamples.Network(args);
+                case "colour": return ColourExamples.Colour(args);
+                case "overlay": return WidgetCommonExamples.Overlay(args);
+                case "intercom": return IntercomExamples.Intercom(args);
             }
             Console.WriteLine("unknown subcommand: " + args[0]);
             return 2;
