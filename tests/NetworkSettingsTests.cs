@@ -9,18 +9,6 @@ namespace Tests
 {
     public class NetworkSettingsTests : IDisposable
     {
-        static NetworkSettingsTests()
-        {
-            // Rejestr Mono poza /etc/mono/registry (ustawione przed pierwszym użyciem rejestru w procesie).
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") != null)
-                return;
-            string reg = Path.Combine(Path.GetTempPath(), "hp-registry-" + Process.GetCurrentProcess().Id);
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", reg);
-            EventHandler clean = (s, e) => { if (Directory.Exists(reg)) Directory.Delete(reg, true); };
-            AppDomain.CurrentDomain.DomainUnload += clean;
-            AppDomain.CurrentDomain.ProcessExit += clean;
-        }
-
         public NetworkSettingsTests()
         {
             Dispose();
