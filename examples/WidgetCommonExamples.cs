@@ -32,7 +32,7 @@ namespace Examples
                 }
                 bmp.Save(a[3], ImageFormat.Png);
             }
-            Console.WriteLine("status bar and " + alert.messages.Length + " alert lines -> " + a[3]);
+            Console.WriteLine("status bar and " + (alert == null || alert.messages == null ? 0 : alert.messages.Length) + " alert lines -> " + a[3]);
             return 0;
         }
     }

@@ -162,10 +162,14 @@ namespace Tests
             p.Init(new System.Drawing.Bitmap(200, 50), new System.Drawing.Bitmap(1, 50));
             p.SetInfo("Loading");
             bool finished = false;
-            p.ProgressFinished_Proc = () => { finished = true; p.Stop(); };
+            var at = System.Drawing.Point.Empty;
+            var form = (System.Windows.Forms.Form)typeof(progbar.Progress).GetField("form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p);
+            p.ProgressFinished_Proc = () => { at = form.Location; finished = true; p.Stop(); };
             p.SetTimeout(1500);
             p.Start();
             Assert.True(finished);
+            var area = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
+            Assert.Equal(new System.Drawing.Point((area.Width - 200) / 2, (area.Height - 50) / 2), at);
         }
 
         [Fact]

@@ -37,6 +37,17 @@ namespace Tests
         }
 
         [Fact]
+        public void WindowStandsAtScreenOrigin()
+        {
+            using (var r = new Rainbow(Color.Red, 0, 0))
+            {
+                r.Show();
+                Application.DoEvents();
+                Assert.Equal(Point.Empty, r.Location);
+            }
+        }
+
+        [Fact]
         public void ArrowsMoveOnePixel()
         {
             using (var r = new Rainbow(Color.Red, 100, 120))

@@ -233,6 +233,7 @@ namespace ColorPalette
 
 		void Rainbow_Load(object sender, EventArgs e)
 		{
+			Location = Point.Empty; // na urządzeniu okno stoi od początku ekranu; pod Mono domyślne miejsce to (22,22)
 		}	
 		
 	}
