@@ -52,9 +52,10 @@ namespace progbar
             bmpBackgroundProgress = background;
             bmp1pixPase = bmp1pix;
 
+            StartPosition = FormStartPosition.Manual; // the desktop default placement would override Left/Top (the device has none)
+
             // Centres the window on the working area; for example, a width of 1920 and a 500-pixel
             // form give Left = 710, and integer division drops any half pixel.
-            StartPosition = FormStartPosition.Manual; // the desktop default placement would override Left/Top (the device has none)
             Left = (Screen.PrimaryScreen.WorkingArea.Width - Width) / 2;
             Top = (Screen.PrimaryScreen.WorkingArea.Height - Height) / 2;
         }
