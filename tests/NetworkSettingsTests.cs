@@ -29,12 +29,15 @@ namespace Tests
         [Fact]
         public void SavedSettingsReadBackAndOnlyChangedValuesAreWritten()
         {
-            var a = new NS { IPAddress = "192.168.1.30", Netmask = "255.255.255.0", Gateway = "192.168.1.1", PrimaryDNS = "192.168.1.2", DHCPEnabled = false };
+            var a = new NS { IPAddress = "192.168.1.30", Netmask = "255.255.255.0", Gateway = "192.168.1.1", PrimaryDNS = "192.168.1.2", SecondaryDNS = "192.168.1.3", DHCPEnabled = false };
             a.Save();
             var b = new NS();
             b.Read();
-            Assert.Equal(new[] { "192.168.1.30", "255.255.255.0", "192.168.1.1", "192.168.1.2" }, new[] { b.IPAddress, b.Netmask, b.Gateway, b.PrimaryDNS });
+            Assert.Equal(new[] { "192.168.1.30", "255.255.255.0", "192.168.1.1", "192.168.1.2", "192.168.1.3" }, new[] { b.IPAddress, b.Netmask, b.Gateway, b.PrimaryDNS, b.SecondaryDNS });
             Assert.False(b.DHCPEnabled);
+            b.PrimaryDNS = "192.168.1.4";
+            b.Save();
+            Assert.Equal(new[] { "192.168.1.4", "192.168.1.3" }, Value("DNS"));
 
             using (var k = Registry.LocalMachine.OpenSubKey(NS.NetworkConfigRegistryKeyConst, true))
             {
@@ -46,7 +49,7 @@ namespace Tests
             a.Save();
             Assert.Equal(new[] { "10.1.1.1" }, Value("IpAddress"));
             Assert.Equal(new[] { "192.168.1.254" }, Value("DefaultGateway"));
-            Assert.Equal(new[] { "192.168.1.2" }, Value("DNS"));
+            Assert.Equal(new[] { "192.168.1.4", "192.168.1.3" }, Value("DNS"));
             Assert.Equal(0, Value("EnableDHCP"));
 
             a.DHCPEnabled = true;
@@ -67,6 +70,10 @@ namespace Tests
         [InlineData("0.1.2.3", false)]
         [InlineData("10.0.0.0", false)]
         [InlineData("10.0.1", false)]
+        [InlineData("10.249.250.254", true)]
+        [InlineData("192.168.1.300", false)]
+        [InlineData("10.1.2.3.4", false)]
+        [InlineData("x10.1.2.3", false)]
         public void IsIPCorrectRules(string ip, bool ok)
         {
             Assert.Equal(ok, new NS().IsIPCorrect(ip));
@@ -102,14 +109,17 @@ namespace Tests
         }
 
         // Karta FEC1 (veth) w osobnej przestrzeni sieciowej; DHCP w rejestrze, więc Read bierze adres z karty.
+        // Pusty resolv.conf tej przestrzeni (ip netns exec go podstawia): karta bez serwerów DNS.
         [Fact]
         public void ReadGivesFec1AddressAndMac()
         {
             string ns = "hpnet" + Process.GetCurrentProcess().Id, reg = Path.Combine(Path.GetTempPath(), ns + "-registry");
-            string exe = "netns exec " + ns + " mono " + Path.Combine(Path.GetDirectoryName(new Uri(typeof(NS).Assembly.CodeBase).LocalPath), "Examples.exe") + " network ";
+            string dns = "/etc/netns/" + ns, exe = "netns exec " + ns + " mono " + Path.Combine(Path.GetDirectoryName(new Uri(typeof(NS).Assembly.CodeBase).LocalPath), "Examples.exe") + " network ";
             try
             {
                 Run("ip", "netns add " + ns, reg);
+                Directory.CreateDirectory(dns);
+                File.WriteAllText(dns + "/resolv.conf", "");
                 Run("ip", "-n " + ns + " link add FEC1 address 02:00:00:00:01:20 type veth peer name FEC1p", reg);
                 Run("ip", "-n " + ns + " addr add 192.168.1.20/24 dev FEC1", reg);
                 Run("ip", "-n " + ns + " link set FEC1 up", reg);
@@ -118,10 +128,13 @@ namespace Tests
                 Assert.Contains("IPAddress   192.168.1.20\n", o);
                 Assert.Contains("Netmask     255.255.255.0\n", o);
                 Assert.Contains("MACAddress  020000000120\n", o);
+                Assert.Contains("PrimaryDNS  0.0.0.0\n", o);
             }
             finally
             {
                 Process.Start("ip", "netns del " + ns).WaitForExit();
+                if (Directory.Exists(dns))
+                    Directory.Delete(dns, true);
                 if (Directory.Exists(reg))
                     Directory.Delete(reg, true);
             }

@@ -168,6 +168,7 @@ namespace NetworkSettings {
                         string[] tmpDNS = val as string[];
                         if (tmpDNS != null) {
                             primaryDNS = tmpDNS[0];
+                            secondaryDNS = tmpDNS.Length > 1 ? tmpDNS[1] : string.Empty;
                         }
                         string tmpStringDNS = val as string;
                         if (tmpStringDNS != null) {
@@ -197,10 +198,12 @@ namespace NetworkSettings {
                                                      RegistryValueKind.MultiString);
                         gatewayChanged = false;
                     }
-                    if (!string.IsNullOrEmpty(primaryDNS) && primaryDNSChanged) {
-                        networkConfigRegKey.SetValue(DNSAddressRegistryValueConst, new[] { primaryDNS },
+                    if (!string.IsNullOrEmpty(primaryDNS) && (primaryDNSChanged || secondaryDNSChanged)) {
+                        networkConfigRegKey.SetValue(DNSAddressRegistryValueConst,
+                                                     string.IsNullOrEmpty(secondaryDNS) ? new[] { primaryDNS } : new[] { primaryDNS, secondaryDNS },
                                                      RegistryValueKind.MultiString);
                         primaryDNSChanged = false;
+                        secondaryDNSChanged = false;
                     }
 
                     if (dhcpEnabledChanged) {
@@ -238,7 +241,7 @@ namespace NetworkSettings {
         }
 
         public bool IsIPCorrect(string address) {
-            Match match = Regex.Match(address, @"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");
+            Match match = Regex.Match(address, @"^([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])(\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])){3}\z");
             bool ok = match.Success;
             if (match.Success) {
                 string[] octets = match.Value.Split('.');
@@ -362,7 +365,8 @@ namespace NetworkSettings {
                                   : adapter.GetIPProperties().GatewayAddresses[0].Address.ToString();                    
                     primaryDNS = "0.0.0.0";
                     if (adapter.GetIPProperties().IsDnsEnabled) {
-                        primaryDNS = adapter.GetIPProperties().DnsAddresses == null
+                        primaryDNS = adapter.GetIPProperties().DnsAddresses == null ||
+                                     adapter.GetIPProperties().DnsAddresses.Count == 0
                                          ? "0.0.0.0"
                                          : adapter.GetIPProperties().DnsAddresses[0].ToString();                        
                     }                    
