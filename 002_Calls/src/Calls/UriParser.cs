@@ -17,7 +17,7 @@ namespace Calls
 			string strBuff = uri.Query.TrimStart(new[] { '?' });
 			
 			return strBuff.Split(new[] { '&', ';' })
-				.Select(kvp => kvp.Split(new[] { '=' })).ToDictionary(kvp => kvp[0],
+				.Select(kvp => kvp.Split(new[] { '=' })).GroupBy(kvp => kvp[0]).Select(g => g.Last()).ToDictionary(kvp => kvp[0],
 											  kvp => kvp.Length > 2 ? string.Join("=", kvp, 1, kvp.Length - 1) : (kvp.Length > 1 ? kvp[1] : ""));
 		}
 
