@@ -88,6 +88,7 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
     {
       this.srv = _srv;
       sndOK = true;
+      stop = false;
       Thread th = new Thread(ThrSendFile);
       th.Start();
     }
@@ -104,7 +105,6 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
     }
     private void ThrSendFile()
     {
-      stop = false;
       dt = Environment.TickCount;
       try
       {
@@ -118,7 +118,7 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
             byte[] buffer = new byte[RD_BLOCK_SIZE];
             int readCount = fileStream.Read(buffer, 0, RD_BLOCK_SIZE);
 
-            if (readCount == 0)
+            if (readCount == 0 || stop)
             {
               break;
             }
@@ -137,7 +137,8 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
             }
           }
         }
-        srv.SendBuf(new SendCmdEndProcess().Do(CMD_FILE_MNGR.GET_FILE));
+        if (!stop)
+          srv.SendBuf(new SendCmdEndProcess().Do(CMD_FILE_MNGR.GET_FILE));
       }
       catch (Exception)
       {
