@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using PhotoFrame;
 using Xunit;
 
@@ -61,6 +62,46 @@ namespace Tests
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void SlideshowWrapsOntoAShorterFolder()
+        {
+            // koniec listy czterech plików, a w katalogu karty został tylko plik tekstowy
+            string dir = "Storage Card/Pictures";
+            Assert.False(Directory.Exists("Storage Card"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "a.txt"), "tekst");
+                using (var form = NewForm())
+                {
+                    Set(form, "pliki", new FileInfo[4]);
+                    Set(form, "numPic", 4);
+                    // w osobnym wątku: wyjątek kończy się oknem MessageBox i 10 s przerwy
+                    var load = System.Threading.Tasks.Task.Run(() => Call(form, "LoadPicByIndex"));
+                    Assert.True(load.Wait(5000));
+                    Assert.Null(load.Result);
+                    Assert.Equal(1, Get(form, "numPic"));
+                }
+            }
+            finally
+            {
+                Directory.Delete("Storage Card", true);
+            }
+        }
+
+        [Fact]
+        public void SliderThumbStandsWhereTheMouseReadsTheSamePercent()
+        {
+            using (var s = new SuwakCntr { Width = 65, Height = 400 })
+            {
+                s.Init();
+                s.Val = 50;
+                var guzik = (Button)Get(s, "ButGuzik");
+                Call(s, "SuwakCntr_MouseMove", s, new MouseEventArgs(MouseButtons.None, 0, 30, guzik.Top, 0));
+                Assert.Equal(50, s.Val);
             }
         }
 

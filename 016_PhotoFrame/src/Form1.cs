@@ -173,10 +173,14 @@ namespace PhotoFrame {
 
       // Blanks the working area so the text stands alone on black; the text itself is centred on
       // the form's Width and Height.
-      gOff.FillRectangle(new SolidBrush(Color.Black), new Rectangle(0, 0, w, h));
+      using(SolidBrush brBlack = new SolidBrush(Color.Black)) {
+        gOff.FillRectangle(brBlack, new Rectangle(0, 0, w, h));
+      }
 
       SizeF sz = gOff.MeasureString(msgInfo, fnlfAct);
-      gOff.DrawString(msgInfo, fnlfAct, new SolidBrush(Color.White), (Width - sz.Width) / 2, (Height - sz.Height) / 2);
+      using(SolidBrush brWhite = new SolidBrush(Color.White)) {
+        gOff.DrawString(msgInfo, fnlfAct, brWhite, (Width - sz.Width) / 2, (Height - sz.Height) / 2);
+      }
     }
 
     /// <summary>
@@ -282,6 +286,7 @@ namespace PhotoFrame {
         if(numPic >= n) {
           LoadPicFilesFromDirectory();
           numPic = 0;
+          n = pliki.Length;
         }
 
         // With files a.txt, b.jpg, c.png and numPic 0, a is skipped, b loads and numPic becomes 2;
@@ -393,9 +398,9 @@ namespace PhotoFrame {
       // Set after Init, which computes the bounds SetPoz clamps against.
       suwakCfg.Val = cfg.speed;
       suwakCfg.BringToFront();
-      suwakCfg.ZmianaSuwaka_Proc += new ZmianaSuwakaDelegate(SuwakSpeedProcent);
-      suwakCfg.PodmianTxtSuwaka_Proc += new PodmianTxtSuwakaDelegate(SuwakTXT);
-      FormRefresh_Proc += new FormRefreshDelegate(suwakCfg.FormRefresh);
+      suwakCfg.ZmianaSuwaka_Proc = new ZmianaSuwakaDelegate(SuwakSpeedProcent);
+      suwakCfg.PodmianTxtSuwaka_Proc = new PodmianTxtSuwakaDelegate(SuwakTXT);
+      FormRefresh_Proc = new FormRefreshDelegate(suwakCfg.FormRefresh);
       Controls.Add(suwakCfg);
       String txSpeed = procent2txt(suwakCfg.Val);
       suwakCfg.tx = String.Format("Speed\n{0}[s]", txSpeed);

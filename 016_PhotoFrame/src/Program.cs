@@ -18,9 +18,9 @@ namespace PhotoFrame
                         CurrentDomainUnhandledException;
                     Application.Run(frm);
                 }
-                catch (Exception)
+                catch (Exception xc)
                 {
-                    String.Format("{2} {0} {1}", AssemblyInfo.AssemblyAttributes.NUM_VERSION_FULL, AssemblyInfo.AssemblyAttributes.DATE_TIME_VERSION, AssemblyInfo.AssemblyAttributes.APP_NAME);
+                    MessageBox.Show(String.Format("{2} {0} {1}\n{3}", AssemblyInfo.AssemblyAttributes.NUM_VERSION_FULL, AssemblyInfo.AssemblyAttributes.DATE_TIME_VERSION, AssemblyInfo.AssemblyAttributes.APP_NAME, xc.Message));
                 }
 
 

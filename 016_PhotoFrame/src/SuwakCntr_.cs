@@ -128,7 +128,10 @@ namespace PhotoFrame {
             y = 3;
             break;
         }
-        pe.Graphics.DrawString(tx, f, new SolidBrush(Color.White), x, y);
+        using(SolidBrush br = new SolidBrush(Color.White)) {
+          pe.Graphics.DrawString(tx, f, br, x, y);
+        }
+        f.Dispose();
       }
     }
 
@@ -234,8 +237,8 @@ namespace PhotoFrame {
     }
 
     private void SetPoz(Int32 prc) {
-      // Scales maxG by the percent and then clamps, so 0 lands on minG and 100 on maxG.
-      Int32 p = maxG * prc / 100;
+      // Maps the percent onto minG..maxG, as the mouse handler does the other way, and then clamps.
+      Int32 p = minG + (maxG - minG) * prc / 100;
       p = ValidPrm(p);
 
       switch(orient) {
@@ -266,6 +269,9 @@ namespace PhotoFrame {
     protected override void Dispose(bool disposing) {
       if(disposing && (components != null)) {
         components.Dispose();
+      }
+      if(disposing && (bmpt != null)) {
+        bmpt.Dispose();
       }
       base.Dispose(disposing);
     }
