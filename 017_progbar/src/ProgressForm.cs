@@ -124,7 +124,10 @@ namespace progbar
                         // the window position.
                         var x = (int)((Width - strSize.Width) / 2);
                         var y = (int)((Height - strSize.Height) / 2);
-                        graph.DrawString(Info, Font, new SolidBrush(Color.White), x, y);
+                        using (var brush = new SolidBrush(Color.White))
+                        {
+                            graph.DrawString(Info, Font, brush, x, y);
+                        }
                     }
                     e.Graphics.DrawImage(bmp, 0, 0);
                 }
