@@ -97,7 +97,10 @@ namespace ColorPalette
             {
                 using (var g2 = Graphics.FromImage(tb))
                 {
-                    g2.FillRectangle(new SolidBrush(this.BackgroundColor), 0, 0, this.Width, this.Height);
+                    using (var brush = new SolidBrush(this.BackgroundColor))
+                    {
+                        g2.FillRectangle(brush, 0, 0, this.Width, this.Height);
+                    }
                     if (ikoBmp != null)
                     {
                         g2.DrawImage(this.ikoBmp, 0, 0);
@@ -108,12 +111,17 @@ namespace ColorPalette
                         logFont.FaceName = "Arial";
                         logFont.Height = 40;
                         logFont.Quality = LogFontQuality.AntiAliased;
-                        var txtSize = g2.MeasureString(this.Caption, Common.FontTools.FromLogFont(logFont));
+                        var font = Common.FontTools.FromLogFont(logFont);
+                        var txtSize = g2.MeasureString(this.Caption, font);
                         // Centres the caption: in a 100-pixel-wide panel, a 60-pixel-wide text
                         // starts at x = 20, and y is shifted 2 pixels lower.
                         int x = (int)(this.Width - txtSize.Width) / 2;
                         int y = (int)((this.Height - txtSize.Height) / 2.0f)+2;
-                        g2.DrawString(this.Caption, Common.FontTools.FromLogFont(logFont), new SolidBrush(this.ForegroundColor), x, y);
+                        using (var brush = new SolidBrush(this.ForegroundColor))
+                        {
+                            g2.DrawString(this.Caption, font, brush, x, y);
+                        }
+                        font.Dispose();
                     }
                     e.Graphics.DrawImage(tb, 0, 0);
                 }

@@ -133,20 +133,23 @@ namespace ColorPalette
 			// square spanning 73..128.
 			int x=celX-(s/2);
 			int y=celY-(s/2);
-			e.Graphics.DrawRectangle(new Pen(Color.Black),  x,    y,    s,   s );  
-			e.Graphics.DrawRectangle(new Pen(Color.White), x-1,  y-1,  s+2, s+2); 
+			using (Pen black = new Pen(Color.Black), white = new Pen(Color.White))
+			{
+				e.Graphics.DrawRectangle(black,  x,    y,    s,   s );  
+				e.Graphics.DrawRectangle(white, x-1,  y-1,  s+2, s+2); 
 			
-			e.Graphics.DrawLine(new Pen(Color.White), celX, celY-c, celX, celY-c-w);
-			e.Graphics.DrawLine(new Pen(Color.Black), celX+1, celY-c, celX+1, celY-c-w);
+				e.Graphics.DrawLine(white, celX, celY-c, celX, celY-c-w);
+				e.Graphics.DrawLine(black, celX+1, celY-c, celX+1, celY-c-w);
 			
-			e.Graphics.DrawLine(new Pen(Color.White), celX, celY+c, celX, celY+c+w);
-			e.Graphics.DrawLine(new Pen(Color.Black), celX+1, celY+c, celX+1, celY+c+w);
+				e.Graphics.DrawLine(white, celX, celY+c, celX, celY+c+w);
+				e.Graphics.DrawLine(black, celX+1, celY+c, celX+1, celY+c+w);
 
-			e.Graphics.DrawLine(new Pen(Color.White), celX+c, celY, celX+c+w, celY);
-			e.Graphics.DrawLine(new Pen(Color.Black), celX+c, celY+1, celX+c+w, celY+1);
+				e.Graphics.DrawLine(white, celX+c, celY, celX+c+w, celY);
+				e.Graphics.DrawLine(black, celX+c, celY+1, celX+c+w, celY+1);
 
-			e.Graphics.DrawLine(new Pen(Color.White), celX-c, celY, celX-c-w, celY);
-			e.Graphics.DrawLine(new Pen(Color.Black), celX-c, celY+1, celX-c-w, celY+1);
+				e.Graphics.DrawLine(white, celX-c, celY, celX-c-w, celY);
+				e.Graphics.DrawLine(black, celX-c, celY+1, celX-c-w, celY+1);
+			}
 			
 		}
 		
