@@ -19,6 +19,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
     public static bool TryParse(string s, out Byte result)
@@ -34,6 +38,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }
@@ -55,6 +63,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
     public static bool TryParse(string s, out Int64 result)
@@ -70,6 +82,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }
@@ -93,6 +109,10 @@ public static class ParseAssistant
         {
             result = new decimal(0);
         }
+        catch (OverflowException)
+        {
+            result = new decimal(0);
+        }
         return valid;
     }
     public static bool TryParse(string s, out float result)
@@ -108,6 +128,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }
@@ -131,6 +155,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
     public static bool TryParse(string s, out SByte result)
@@ -149,6 +177,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
     
@@ -157,7 +189,7 @@ public static class ParseAssistant
         bool valid = false;
         try
         {
-            result = double.Parse(s, NumberStyles.HexNumber);
+            result = double.Parse(s, no);
             valid = true;
         }
         catch (FormatException)
@@ -165,6 +197,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }
@@ -183,6 +219,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }
@@ -205,6 +245,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
 
@@ -224,6 +268,10 @@ public static class ParseAssistant
         {
             result = 0;
         }
+        catch (OverflowException)
+        {
+            result = 0;
+        }
         return valid;
     }
     public static bool TryParse(string s, out UInt16 result)
@@ -239,6 +287,10 @@ public static class ParseAssistant
             result = 0;
         }
         catch (InvalidCastException)
+        {
+            result = 0;
+        }
+        catch (OverflowException)
         {
             result = 0;
         }

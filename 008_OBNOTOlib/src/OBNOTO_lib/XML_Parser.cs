@@ -27,11 +27,18 @@ namespace OBNOTO_lib
                         switch ( reader.NodeType )
                         {
                             case XmlNodeType.Element:
-                                writer.WriteStartElement( reader.Name );
+                                writer.WriteStartElement( reader.Prefix, reader.LocalName, reader.NamespaceURI );
+                                writer.WriteAttributes( reader, true );
+                                if ( reader.IsEmptyElement )
+                                    writer.WriteFullEndElement();
                                 break;
 
                             case XmlNodeType.Text:
                                 writer.WriteString( reader.Value );
+                                break;
+
+                            case XmlNodeType.CDATA:
+                                writer.WriteCData( reader.Value );
                                 break;
 
                             case XmlNodeType.ProcessingInstruction:
@@ -61,7 +68,7 @@ namespace OBNOTO_lib
 
             try
                 {
-                    Byte[] buf = System.Text.Encoding.ASCII.GetBytes(tx);
+                    Byte[] buf = System.Text.Encoding.UTF8.GetBytes(tx);
                     using (MemoryStream mio = new MemoryStream(buf))
                     {
                         IntercomsXML.vt_msg vt_Rx_msg = new IntercomsXML.vt_msg();

@@ -23,7 +23,7 @@ namespace IntercomsXML
 
     /// <summary>
     /// Ramka XML wymieniana ze stacją drzwiową (VTO). Pola liczbowe nullable zapisywane tylko gdy ustawione,
-    /// bo ReXML_Writer gubi atrybuty (xsi:nil) i pusty element rozbiłby zagnieżdżenie.
+    /// bo ReXML_Writer gubi atrybuty (xsi:nil).
     /// </summary>
     [XmlRoot("vt_msg")]
     public class vt_msg

@@ -73,6 +73,8 @@ namespace OBNOTO_lib.UDP_Cli
                         {
                             case XmlNodeType.Element:
                                 xmlWriter.WriteStartElement(xmlReader.Name);
+                                if (xmlReader.IsEmptyElement)
+                                    xmlWriter.WriteFullEndElement();
                                 break;
                             case XmlNodeType.Text:
                                 xmlWriter.WriteString(xmlReader.Value);
@@ -558,7 +560,7 @@ namespace OBNOTO_lib.UDP_Cli
             vt_msgReg.header.from.displayname = null;
             vt_msgReg.content.retcode = "801"; // busy
             //---------------- extra      
-            ulong callIdAnswerBusy = (callIdInComming & 0xFFFF0000UL) - 5976UL;
+            ulong callIdAnswerBusy = (_callIdInComming & 0xFFFF0000UL) - 5976UL;
             #endregion
             #region xml write
 
