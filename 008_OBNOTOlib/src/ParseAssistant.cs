@@ -166,7 +166,7 @@ public static class ParseAssistant
         bool valid = false;
         try
         {
-            result = (sbyte)Convert.ToInt32(s);
+            result = Convert.ToSByte(s);
             valid = true;
         }
         catch (FormatException)
@@ -211,7 +211,7 @@ public static class ParseAssistant
         bool valid = false;
         try
         {
-            result = (uint)UInt64.Parse(s, NumberStyles.HexNumber);
+            result = UInt32.Parse(s, no);
             valid = true;
         }
         catch (FormatException)
@@ -234,7 +234,7 @@ public static class ParseAssistant
         bool valid = false;
         try
         {
-            result = (uint) Convert.ToUInt64(s);
+            result = Convert.ToUInt32(s);
             valid = true;
         }
         catch (FormatException)
@@ -279,7 +279,7 @@ public static class ParseAssistant
         bool valid = false;
         try
         {
-            result = (ushort)Convert.ToUInt64(s);
+            result = Convert.ToUInt16(s);
             valid = true;
         }
         catch (FormatException)
