@@ -51,7 +51,8 @@ namespace AnalogClock
             };
 
             points = inputPoints;
-            g.FillPolygon(new SolidBrush(color), points);
+            using (var brush = new SolidBrush(color))
+                g.FillPolygon(brush, points);
             DrawAntialiasingCircuit(g, points, Color.Black);
         }
 

@@ -43,9 +43,11 @@ namespace AnalogClock
             using (var doubleBufImage = new Bitmap(ClientRectangle.Width, ClientRectangle.Height))
             using (var graph = Graphics.FromImage(doubleBufImage))
             {
-                graph.FillRectangle(new SolidBrush(Color.Black), ClientRectangle);
-                graph.DrawImage(Resources.clock_bckgrnd_03_1, 0, 0);
-                DateTime dt = DateTime.UtcNow;
+                using (var brush = new SolidBrush(Color.Black))
+                    graph.FillRectangle(brush, ClientRectangle);
+                using (var bckgrnd = Resources.clock_bckgrnd_03_1)
+                    graph.DrawImage(bckgrnd, 0, 0);
+                DateTime dt = DateTime.Now;
                 double seconds = dt.Second;
                 float fDHour = (float)((((dt.Hour % 12) + (dt.Minute / 60f)) * 30f) * Math.PI / 180);
                 ClockHands.Paint(5f, 0.45d, Color.Silver, fDHour, graph, 0);
