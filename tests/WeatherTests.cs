@@ -152,7 +152,7 @@ namespace Tests
         [InlineData(WindSpeedUnit.KPH, 36f, "km/h")]
         [InlineData(WindSpeedUnit.Per_Hour, 36f, "km/h")]
         [InlineData(WindSpeedUnit.MPH, 22.369f, "mph")]
-        [InlineData(WindSpeedUnit.BFT, 11.268f, "Bft")]
+        [InlineData(WindSpeedUnit.BFT, 5f, "Bft")]
         [InlineData(WindSpeedUnit.KN, 19.438f, "kn")]
         public void WindSpeedConversionsAndUnitTexts(WindSpeedUnit unit, float speed, string text)
         {

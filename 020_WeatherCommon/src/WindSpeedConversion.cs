@@ -22,7 +22,7 @@ namespace WeatherCommon
 
 		private static float FromMsToBft(float mps) 
 		{
-			return (float) (mps * 1.1268406556);
+			return (float) Math.Round(Math.Pow(mps / 0.836, 2.0 / 3.0)); // v = 0.836 * B^(3/2) m/s
 		}
 
 		private static float InKn(float mps) 
