@@ -44,8 +44,42 @@ namespace Tests
             view = new WeatherView { bylOKUpdate = true, dtLastUpdateOK = DateTime.UtcNow.AddMinutes(-30) };
             Assert.Equal("", view.GetTxtLasTWeatherUpdate());
             view.dtLastUpdateOK = DateTime.UtcNow.AddMinutes(-150);
-            Assert.Equal(view.dtLastUpdateOK.ToString("dd") + " " + TxtDateTools.GetMonthOfYearShort(view.dtLastUpdateOK.Month)
-                + " " + view.dtLastUpdateOK.ToString("HH:mm"), view.GetTxtLasTWeatherUpdate());
+            var local = view.dtLastUpdateOK.ToLocalTime();
+            Assert.Equal(local.ToString("dd") + " " + TxtDateTools.GetMonthOfYearShort(local.Month)
+                + " " + local.ToString("HH:mm"), view.GetTxtLasTWeatherUpdate());
+        }
+
+        class Icon : IImage
+        {
+            public string Name;
+            public uint GetImageInfo(out ImageInfo info) { throw new InvalidOperationException(Name); }
+            public uint Draw(System.Drawing.Graphics g, System.Drawing.Rectangle r) { return 0; }
+        }
+
+        [Fact]
+        public void DayIconWhileTheSunIsUpAlsoOnceTheTimeZoneIsKnown()
+        {
+            var now = DateTime.UtcNow;
+            var view = new WeatherView { timezone = 600 };
+            view.weatherdata = new weatherdata { sun = new sun { rise = now.AddHours(-1).ToString("s"), set = now.AddHours(1).ToString("s") },
+                forecast = new forecast { time = new[] { new time { symbol = new symbol { number = 800 } } } } };
+            var map = new IndexWeather2Bmp(new System.Drawing.Rectangle());
+            var big = ((WeatherIko[])typeof(IndexWeather2Bmp).GetField("ikoBySize", Priv).GetValue(map))[(int)WeatherIconSize.Big];
+            big.clearSkyDay = new Icon { Name = "Day" };
+            big.clearSkyNight = new Icon { Name = "Night" };
+            typeof(WeatherView).GetField("_indexWeather2Bmp", Priv).SetValue(view, map);
+            var e = Assert.Throws<TargetInvocationException>(() => Call(view, "DrawPogodaDnia", null, view.weatherdata, 0));
+            Assert.Equal("Day", e.InnerException.Message);
+        }
+
+        [Fact]
+        public void RefreshDisposesTheBitmapItReplaces()
+        {
+            var view = new WeatherView { Size = new System.Drawing.Rectangle(0, 0, 8, 8) };
+            Call(view, "Refresh");
+            var first = (System.Drawing.Bitmap)typeof(WeatherView).GetField("_finalyBmpWeather", Priv).GetValue(view);
+            Call(view, "Refresh");
+            Assert.Throws<ArgumentException>(() => first.Width);
         }
 
         [Theory]

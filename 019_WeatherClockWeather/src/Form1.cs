@@ -29,7 +29,8 @@ namespace WeatherClock
             using (var doubleBufImage = new Bitmap(ClientRectangle.Width, ClientRectangle.Height))
             using (var graph = Graphics.FromImage(doubleBufImage))
             {
-                graph.FillRectangle(new SolidBrush(WeatherView.ColorBackGround), ClientRectangle);
+                using (var background = new SolidBrush(WeatherView.ColorBackGround))
+                    graph.FillRectangle(background, ClientRectangle);
                 weatherView.GetWeatherBitMap(graph, 0, 0);
 
                 var brush = new SolidBrush(WeatherView.ColorFont);
@@ -38,6 +39,7 @@ namespace WeatherClock
                 string update = weatherView.GetTxtLasTWeatherUpdate();
                 SizeF size = graph.MeasureString(update, weatherView.FontAbout);
                 graph.DrawString(update, weatherView.FontAbout, brush, ClientRectangle.Width - size.Width - WeatherView.LabelMarg, top);
+                brush.Dispose();
                 pe.Graphics.DrawImage(doubleBufImage, 0, 0);
             }
         }

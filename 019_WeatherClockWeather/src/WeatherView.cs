@@ -84,9 +84,12 @@ namespace WeatherClock.Weather
                 using (var clip = new Bitmap(Size.Width, Size.Height))
                 using (var clip_Graphics = Graphics.FromImage(clip))
                 {
-                    clip_Graphics.FillRectangle(new SolidBrush(ColorBackGround),
-                        new Rectangle(0, 0, Size.Width, Size.Height));
+                    using (var brush = new SolidBrush(ColorBackGround))
+                        clip_Graphics.FillRectangle(brush,
+                            new Rectangle(0, 0, Size.Width, Size.Height));
                     DrawPogodaDnia(clip_Graphics, weatherdata, liczbaDni - 1);
+                    if (_finalyBmpWeather != null)
+                        _finalyBmpWeather.Dispose();
                     _finalyBmpWeather = (Bitmap) clip.Clone();
                 }
             }
@@ -130,11 +133,11 @@ namespace WeatherClock.Weather
         {
             if (pweatherdata == null) return;
             TimeOfDay tod = TimeOfDay.Day;
-            DateTime nowUtcTime = DateTime.UtcNow;
+            DateTime nowTime = timezone != ushort.MaxValue ? DateTime.UtcNow.AddMinutes(timezone) : DateTime.UtcNow; // w tej samej strefie co DecodeDateTime
             time time = weatherdata.forecast.time[0];
 
-            if (nowUtcTime < DecodeDateTime(weatherdata.sun.rise)
-                || nowUtcTime > DecodeDateTime(weatherdata.sun.set))
+            if (nowTime < DecodeDateTime(weatherdata.sun.rise)
+                || nowTime > DecodeDateTime(weatherdata.sun.set))
             {
                 tod = TimeOfDay.Night;
             }
@@ -212,8 +215,9 @@ namespace WeatherClock.Weather
             }
 
             SizeF textSize = gOff.MeasureString(preparedLocationName, LogFontLocatioName);
-            gOff.DrawString(preparedLocationName, LogFontLocatioName, new SolidBrush(ColorFont),
-                (Size.Width - textSize.Width)/2, 0);
+            using (var brush = new SolidBrush(ColorFont))
+                gOff.DrawString(preparedLocationName, LogFontLocatioName, brush,
+                    (Size.Width - textSize.Width)/2, 0);
 
             return (int) textSize.Height;
         }
@@ -237,10 +241,13 @@ namespace WeatherClock.Weather
             string tempNigth = string.Format(FrmtTemperatura2, tn, txtUnit);
             SizeF tempNightSize = gOff.MeasureString(tempNigth, FontNormal3);
 
-            gOff.DrawString(tempDay, FontNormalBold3, new SolidBrush(ColorFont),
-                left, objTop + (imf.Height - tempDaySize.Height) / 2);
-            gOff.DrawString(tempNigth, FontNormal3, new SolidBrush(ColorFont),
-                left + tempDaySize.Width, objTop + (tempDaySize.Height - tempNightSize.Height) / 2);
+            using (var brush = new SolidBrush(ColorFont))
+            {
+                gOff.DrawString(tempDay, FontNormalBold3, brush,
+                    left, objTop + (imf.Height - tempDaySize.Height) / 2);
+                gOff.DrawString(tempNigth, FontNormal3, brush,
+                    left + tempDaySize.Width, objTop + (tempDaySize.Height - tempNightSize.Height) / 2);
+            }
 #endregion
             return objTop + (int)tempDaySize.Height + MarginTop;
         }
@@ -286,8 +293,9 @@ namespace WeatherClock.Weather
             #region DrawTxtDay
             SizeF sndsize = gOff.MeasureString(tx, FontNormal);
             int middle = (int)(objTop + (imf.Height - sndsize.Height) / 2);
-            gOff.DrawString(tx, FontNormal, new SolidBrush(ColorFont),
-                left, middle);
+            using (var brush = new SolidBrush(ColorFont))
+                gOff.DrawString(tx, FontNormal, brush,
+                    left, middle);
 
             return (int)(left + sndsize.Width);
 
@@ -323,11 +331,11 @@ namespace WeatherClock.Weather
                 }
                 else
                 {
-                    string data = dtLastUpdateOK.ToString("dd");
-                    string mmm = TxtDateTools.GetMonthOfYearShort(dtLastUpdateOK.Month);
+                    string data = dtLastUpdateOK.ToLocalTime().ToString("dd");
+                    string mmm = TxtDateTools.GetMonthOfYearShort(dtLastUpdateOK.ToLocalTime().Month);
 
                     update = string.Format("{0} {1} {2}",
-                        data, mmm, dtLastUpdateOK.ToString("HH:mm"));
+                        data, mmm, dtLastUpdateOK.ToLocalTime().ToString("HH:mm"));
                 }
             }
             return update;
