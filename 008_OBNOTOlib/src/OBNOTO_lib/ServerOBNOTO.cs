@@ -80,6 +80,7 @@ namespace OBNOTO_lib
 
             UdpSrvAgregator.Init(UdpReceiveData);
             Enabled = false;
+            mStop = false;
 
             var ts = new ThreadStart(Thr_VTO_Pooling);
             var th = new Thread(ts)
@@ -128,7 +129,6 @@ namespace OBNOTO_lib
 
         private void Thr_VTO_Pooling()
         {
-            mStop = false;
             Enabled = true;
             while (!mStop)
             {
@@ -144,7 +144,7 @@ namespace OBNOTO_lib
             if (SleepProess)
                 return;
             var mvIntercomNumVTO=-1;
-            foreach (var vto in cliVTOList)
+            foreach (var vto in cliVTOList.ToArray())
             {
                 var st = vto.GetCallState();
                 if (st>= STAN_CALL.IN_CALL_RCV && st<= STAN_CALL.CONVERSATION_RESPONSE)
@@ -198,7 +198,7 @@ namespace OBNOTO_lib
         private void DekodeRcvClass(vt_msg vts, byte[] hdr)
         {
             if (vts == null) return;
-            foreach (var vto in cliVTOList)
+            foreach (var vto in cliVTOList.ToArray())
             {
                 vto.DekodeRcvClassInVTO(vts, hdr);
             }
@@ -206,7 +206,7 @@ namespace OBNOTO_lib
 
         private void ReRcvToVTOBy_CSEQ_Pool(int cseqPool, byte[] hdr)
         {
-            foreach (var vto in cliVTOList)
+            foreach (var vto in cliVTOList.ToArray())
             {
                 if (vto.CesqPool == cseqPool)
                 {
