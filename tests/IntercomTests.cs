@@ -209,6 +209,48 @@ namespace Tests
             Assert.False(new OBNOTO_Manager().Init("AA:BB:CC:DD:EE:FF", "127.0.0.1", Config("127.0.0.2").Intercoms));
         }
 
+        [Fact]
+        public void ManagerWhoseInitFoundNoPanelStopsReindexesAndQueriesQuietly()
+        {
+            var man = new OBNOTO_Manager();
+            Assert.False(man.Init("AA:BB:CC:DD:EE:FF", "127.0.0.1", Config("127.0.0.2").Intercoms));
+            man.ChangeOBNOTONumber("AA:BB:CC:DD:EE:FF", Config("127.0.0.2").Intercoms);
+            man.ReIndexNumbers(Mac, "127.0.0.1", Config("127.0.0.2").Intercoms);
+            Assert.Null(man.Query(new System.Collections.Generic.Dictionary<string, string>()));
+        }
+
+        [Fact]
+        public void CallStateGoesOnlyToTheDoorStationOfThatNumber()
+        {
+            var c = new Client();
+            int pre = 0, reg = 0, pool = 0;
+            c.Pool(ref pre, ref reg, ref pool, -1);
+            c.Pool(ref pre, ref reg, ref pool, -1);
+            c.DekodeRcvClassInVTO(Msg(METOHOD.processRequest, 1, null, PreregOk("200")), new byte[32]);
+            Assert.Equal(6091, c.NumTelVTO);
+            Assert.False(c.SetCallState(609, STAN_CALL.HANGUP_SEND));
+            Assert.True(c.SetCallState(6091, STAN_CALL.HANGUP_SEND));
+        }
+
+        [Fact]
+        public void RtpSenderRestartedByItsOwnLoopRefusesASecondStart()
+        {
+            var sender = new RTPAudioSender();
+            var proc = typeof(RTPAudioSender).GetField("proc", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(sender.Start("127.0.0.2", 20000, 1));
+            try
+            {
+                Assert.True(WaitFor(() => proc.GetValue(sender) != null));
+                var first = proc.GetValue(sender);
+                Assert.True(WaitFor(() => proc.GetValue(sender) != first), "the 1 s sender was not started again");
+                Assert.False(sender.Start("127.0.0.2", 20000, 1));
+            }
+            finally
+            {
+                sender.Stop();
+            }
+        }
+
         [Theory]
         [InlineData("9901#3", 9997, IntercomPanelType.Dahua10)]
         [InlineData("9902-2", 9993, IntercomPanelType.Dahua10)]

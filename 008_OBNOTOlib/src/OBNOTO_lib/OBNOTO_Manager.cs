@@ -45,7 +45,7 @@ namespace OBNOTO_lib
 
         public void ReIndexNumbers(string mac, string ip, IntercomsServ intercoms)
         {
-            if (!CalcObnotoNumbers(mac, intercoms))
+            if (!CalcObnotoNumbers(mac, intercoms) || ServerOBNOTO == null)
                 return;
             ServerOBNOTO.ChnTelnumOBNOTO(NoOBNOTOType.NoOBNOTO);
         }
@@ -186,11 +186,12 @@ namespace OBNOTO_lib
 
         public void Stop()
         {
+            if (ServerOBNOTO == null) return;
             ServerOBNOTO.Close();
         }
         public List<CallUnit> Query(Dictionary<string, string> dict)
         {
-            return ServerOBNOTO.Query(dict);
+            return ServerOBNOTO == null ? null : ServerOBNOTO.Query(dict);
         }
     }
 }

@@ -69,8 +69,9 @@ namespace OBNOTO_lib
                 catch (System.Exception )
                 {
                 }
-                flRun = false;
+                proc.Dispose();
             }
+            flRun = false;
             flStop = false;
         }
     }

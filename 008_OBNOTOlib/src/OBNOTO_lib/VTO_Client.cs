@@ -236,7 +236,7 @@ namespace OBNOTO_lib
                         break;
                     }
                 case STAN_CONNECT.SEND_PREREGISTER:
-                    if ( ( Environment.TickCount - lastPreReg ) < 5000 )
+                    if ( (uint)( Environment.TickCount - lastPreReg ) < 5000 )
                     {
                         break;
                     }
@@ -251,7 +251,7 @@ namespace OBNOTO_lib
                     StanConnect = STAN_CONNECT.SEND_REGISTER;
                     break;
                 case STAN_CONNECT.SEND_REGISTER:
-                    if ( ( Environment.TickCount - lastReg ) < 5000 )
+                    if ( (uint)( Environment.TickCount - lastReg ) < 5000 )
                     {
                         break;
                     }
@@ -274,7 +274,7 @@ namespace OBNOTO_lib
                     SendFramePolling( ref cesqPool );
                     break;
                 case STAN_CONNECT.RVC_ERR:
-                    if ( ( Environment.TickCount - lastPreReg ) < 10000 )
+                    if ( (uint)( Environment.TickCount - lastPreReg ) < 10000 )
                     {
                         break;
                     }
@@ -369,7 +369,7 @@ namespace OBNOTO_lib
 
                 case STAN_CALL.IN_CALL_RESPONSE:
                 case STAN_CALL.CONVERSATION:
-                    if ( Environment.TickCount - lastCallResp > 10000 )
+                    if ( (uint)( Environment.TickCount - lastCallResp ) > 10000 )
                     {
                         // brak ramki we wspólpracy VTO ->> OBNOTO przez 10 sek czyści połącznie
                         bb = CallCancel( lastCSeq, mRecVto.sessionID );
@@ -378,7 +378,7 @@ namespace OBNOTO_lib
                     else if ( StanCall != STAN_CALL.IN_CALL_RESPONSE )
                     {
                         // jeżeli trwa rozmowa aktywna to co przyjęty czas czyszczenia czyści lnię
-                        if ( Environment.TickCount - callBegin < TimersCalls.MaxTalkTime * 1000 )
+                        if ( (uint)( Environment.TickCount - callBegin ) < TimersCalls.MaxTalkTime * 1000 )
                         {
                             break;
                         }
@@ -414,10 +414,10 @@ namespace OBNOTO_lib
         private bool SendFramePolling(ref int cesqPool)
         {
             int delyTime = 30000;
-            if ( lastRcvPool > 0 && Environment.TickCount - lastRcvPool > ( 60000 ) )
+            if ( lastRcvPool != 0 && (uint)( Environment.TickCount - lastRcvPool ) > ( 60000 ) )
             {
 
-                if ( Environment.TickCount - lastRcvPool > ( 70000 ) )
+                if ( (uint)( Environment.TickCount - lastRcvPool ) > ( 70000 ) )
                 {
                     StanConnect = OBNOTO_lib.STAN_CONNECT.RECONNECT;
                     return false;
@@ -425,7 +425,7 @@ namespace OBNOTO_lib
                 delyTime = 5000;
 
             }
-            if (Environment.TickCount - lastTestCntr < delyTime)
+            if ((uint)(Environment.TickCount - lastTestCntr) < delyTime)
             {
                 return true;
             }
@@ -724,7 +724,7 @@ namespace OBNOTO_lib
 
         public bool SetCallState( int numTelVTO, STAN_CALL stan )
         {
-            if ( NumTelVTO.ToString().IndexOf( numTelVTO.ToString() ) < 0 )
+            if ( NumTelVTO != numTelVTO )
                 return false;
 
             return SetCallState( stan );
@@ -813,6 +813,7 @@ namespace OBNOTO_lib
                             string para = string.Format("{1} {0}",  mRecVto.ipOBNOTO, mRecVto.ipVTO);
                             aa.StartInfo = new ProcessStartInfo("NANDFlash\\TELDEVIA\\ulckdr.exe", para);
                             aa.Start();
+                            aa.Dispose();
                         } ).Start();
 
                         StateRoutingSender( IntercomCmd.UnLock );
