@@ -53,6 +53,35 @@ namespace Tests
             srv.Stop();
         }
 
+        // The client over MaxCli is hung up on at once; Stop hangs up on every other one while they leave the list.
+        [Fact]
+        public void TcpServerHangsUpOverItsLimitAndAllOnStop()
+        {
+            var srv = new TCP_Srv { Port = 21905, MaxCli = 100 };
+            Assert.True(srv.Start());
+            Thread.Sleep(200);
+            var lost = new CountdownEvent(100);
+            var overLimit = new ManualResetEvent(false);
+            var clis = new TCP_Cli[101];
+            for (int i = 0; i < clis.Length; i++)
+            {
+                clis[i] = new TCP_Cli { IP = "127.0.0.1", Port = 21905 };
+                if (i < 100) clis[i].ConnectLostProc += () => lost.Signal();
+                else clis[i].ConnectLostProc += () => overLimit.Set();
+                Assert.True(clis[i].Start());
+            }
+            try
+            {
+                Assert.True(overLimit.WaitOne(3000));
+                srv.Stop();
+                Assert.True(lost.Wait(5000));
+            }
+            finally
+            {
+                foreach (var c in clis) c.Stop();
+            }
+        }
+
         [Fact]
         public void TcpClientWithoutPortOrServerFails()
         {
@@ -77,6 +106,7 @@ namespace Tests
             cli.Stop();
             srv.Stop();
         }
+
     }
 
     public class DataParserTests

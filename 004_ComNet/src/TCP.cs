@@ -199,20 +199,20 @@ namespace ComNet
 			this.stop=true;
 			try
 			{
-                foreach (var cli in lstCli.Where(cli => cli != null)) cli.Stop();
+                lock (lstCli) foreach (var cli in lstCli.Where(cli => cli != null)) cli.Stop();
 			}
 			catch (Exception) { }
-			lstCli.Clear();
+			lock (lstCli) lstCli.Clear();
 			listener.Stop();
 		    connected = false;
 		}
 
 		private void ThrListener()
 		{
-			listener.Start();
 			try
 			{
-				connected = listener.Server.Connected;
+				listener.Start();
+				connected = listener.Server.IsBound;
 			
 			while(!stop)
 			{
@@ -221,16 +221,17 @@ namespace ComNet
 				cli.Client = cl;
 				if (MaxCli <= 0 || lstCli.Count < MaxCli)
 				{
-					lstCli.Add(cli);
+					lock (lstCli) lstCli.Add(cli);
 
 		            if (NewClientTcpProc != null) NewClientTcpProc(cli);
 				    cli.ConnectLostProc += delegate
 				    {
 				        cli.Stop();
-				        lstCli.Remove(cli);
+				        lock (lstCli) lstCli.Remove(cli);
 				    };
 					cli.Start(); // только после подписки обработчиков: иначе сразу отключившийся клиент закроет сокет до них
 				}
+				else cl.Close();
 			}
 			}catch(Exception){}
 		    connected = false;
