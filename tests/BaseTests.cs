@@ -107,6 +107,17 @@ namespace Tests
             srv.Stop();
         }
 
+        [Fact]
+        public void UdpClientWithAddressReceivesWhatItSendsThere()
+        {
+            var cli = new UdpCli();
+            var got = new ManualResetEvent(false);
+            cli.ReceiveDataProc = (ep, d) => got.Set();
+            Assert.True(cli.Init("127.0.0.1", 21907));
+            Assert.Equal(3, cli.Send("abc"));
+            Assert.True(got.WaitOne(3000));
+            cli.Stop();
+        }
     }
 
     public class DataParserTests

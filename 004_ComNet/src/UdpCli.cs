@@ -46,7 +46,7 @@ namespace ComNet
 			{
 				port=_port;
 				IPBroadCast=IPAddress.Parse(ip);
-				localEp=new IPEndPoint(IPAddress.Broadcast,_port);
+				localEp=new IPEndPoint(IPAddress.Any,_port);
 				client=new UdpClient();
 				var local = client.Client.LocalEndPoint;
 				client.Client.Blocking = true;

@@ -11,7 +11,7 @@ namespace ComNet
         {
             try
             {
-                var localEp = new IPEndPoint(IPAddress.Broadcast, port);
+                var localEp = new IPEndPoint(IPAddress.Any, port);
                 client = new UdpClient();
                 var local = client.Client.LocalEndPoint;
                 client.Client.Blocking = true;
