@@ -6,6 +6,7 @@ using App.Sound;
 using AudioMixer.Sound;
 using AudioMixer.Sound.Functions;
 using Common;
+using Media;
 using Xunit;
 
 namespace Tests
@@ -105,6 +106,52 @@ namespace Tests
             {
                 TeldeviaSound.Instance.SoundIntercomRing.Stop();
             }
+        }
+
+        [Fact]
+        public void ExitDelayMaskPlaysAgainAfterThePwm()
+        {
+            var twy = TeldeviaSound.Instance.SoundTWy;
+            var before = Device("twy-before");
+            twy.PlayTWyLess10s();
+            WaitForBytes(before, 4096);
+            var pwm = Device("twy-pwm");
+            twy.PlayTWyMore10s();
+            WaitForBytes(pwm, 4096);
+            var played = Device("twy-again");
+            twy.PlayTWyLess10s();
+            try
+            {
+                var mask = Data(new WaveGenerator().GetMaskWave(new byte[] { 0xcc, 0xcc, 0xcc }));
+                Assert.True(mask.Take(16384).SequenceEqual(WaitForBytes(played, 16384).Take(16384)));
+            }
+            finally
+            {
+                twy.Stop();
+            }
+        }
+
+        // After a volume test and a muted one-shot the next one plays, at its own volume: a wave
+        // output opened then scales a sample of 10000 by 80 %.
+        [Fact]
+        public void OneShotAfterAVolumeTestAndAMutedOnePlaysAtItsVolume()
+        {
+            var ca = TeldeviaSound.Instance.SoundCA;
+            Device("volume-test");
+            ca.Volume = 80;
+            ca.VolumeTest(30);
+            ca.Stop();
+            ca.Mute = true;
+            sounds.InvalidKey();
+            ca.Mute = false;
+            Assert.True(OneShotFinishes(sounds.InvalidKey, 5000));
+
+            var path = Path.Combine(dir, "volume.wav");
+            Environment.SetEnvironmentVariable("COREDLL_WAVE_FILE", path);
+            var output = new AudioOut(new AudioOutDevice(0, "volume", 1), 16000, 16, 1);
+            output.Write(BitConverter.GetBytes((short)10000), 0, 2);
+            output.Close();
+            Assert.Equal(8000, BitConverter.ToInt16(File.ReadAllBytes(path), 44));
         }
 
         // A playing device writes every 50 ms.

@@ -56,6 +56,7 @@ namespace AudioMixer.Sound
         private void PlayPWM(int timeSig, int timePause)
         {
             SetNewStream(new WaveGenerator().GetPWMWaveStream(timeSig, timePause));
+            lastmask = null;
         }
 
         protected void PlayMaskLooping(byte[] buff)

@@ -18,7 +18,7 @@ namespace AudioMixer.Sound.Functions
 
         internal int SetVolume(int volume)
         {
-            temporaryVolume = Volume;
+            temporaryVolume = volume;
 
             var maxVolume = (ushort)(ushort.MaxValue * volumeReduction);
 

@@ -90,6 +90,7 @@ namespace AudioMixer.Sound.Functions
         {
             if (!IsPlayerReady())
             {
+                SoundBroker.FinishedPlayOnceSound();
                 return;
             }
 
@@ -128,8 +129,8 @@ namespace AudioMixer.Sound.Functions
         {
             if (func != null)
             {
-                SetVolume(testVolume);
                 func();
+                SetVolume(testVolume);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace AudioMixer.Sound.Functions
                 return false;
             }
 
-            if (!string.IsNullOrEmpty(lastResourcePth) && lastResourcePth.Equals(fullpth))
+            if (!string.IsNullOrEmpty(lastResourcePth) && lastResourcePth.Equals(fullpth) && ResourceBufforLoaded)
             {
                 return true;
             }
