@@ -62,9 +62,9 @@ namespace Norvinia.Integra.TELDEVIA
 			if ( fileHandle.ToInt32() == -1 )
              	throw new MarshalDirectiveException( String.Format("Can't open backlight Driver. Is backlight available on your device? LastError: {0}", Marshal.GetLastWin32Error()));
 
-			// The same level goes into both the mains and battery fields, so this call also
-			// changes battery brightness.
-			NativeMethods.BKL_SETTINGS_INFO info = new NativeMethods.BKL_SETTINGS_INFO(){ dwBrightness_ExPower=NewSetting, dwBrightness_Battery=NewSetting,
+			// The battery field gets the level SetOnBattery cached, so this call leaves battery
+			// brightness as GetOnBattery and TurnOn know it.
+			NativeMethods.BKL_SETTINGS_INFO info = new NativeMethods.BKL_SETTINGS_INFO(){ dwBrightness_ExPower=NewSetting, dwBrightness_Battery=BattLevel,
 																						fEnable_ExPower=true, fEnable_Battery=true };
 			
 			// DeviceIoControl takes a raw pointer, so the structure is copied into unmanaged
