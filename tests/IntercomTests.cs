@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using IntercomsXML;
+using libOBNOTO.UDP_Cli;
 using OBNOTO_lib;
+using OBNOTO_lib.UDP;
 using OBNOTO_lib.VT_Mngr;
+using TCP_Cli_Intercom;
 using VtoStandIn;
 using XMLSchema;
 using Xunit;
@@ -15,7 +21,7 @@ namespace Tests
 {
     /// <summary>
     /// The intercom (008) against door-station stand-ins on 127.0.0.2/127.0.0.3 (fixed protocol ports 13801, 16801,
-    /// 16803, 20000). One class, so its tests never run side by side.
+    /// 16802, 16803, 20000). One class, so its tests never run side by side.
     /// </summary>
     public class IntercomTests
     {
@@ -209,6 +215,25 @@ namespace Tests
             Assert.False(new OBNOTO_Manager().Init("AA:BB:CC:DD:EE:FF", "127.0.0.1", Config("127.0.0.2").Intercoms));
         }
 
+        [Fact]
+        public void UdpSrvAgregatorReceivesOnPort16802()
+        {
+            var got = new ConcurrentQueue<int>();
+            var agg = new UdpSrvAgregator();
+            ReceiveDataLenDelegate rcv = (ep, len, data) => got.Enqueue(data[0]);
+            agg.Init(rcv);
+            try
+            {
+                using (var u = new UdpClient())
+                    u.Send(new byte[] { 2 }, 1, "127.0.0.1", 16802);
+                Assert.True(WaitFor(() => got.Contains(2)));
+            }
+            finally
+            {
+                agg.Close(rcv);
+            }
+        }
+
         [Theory]
         [InlineData("9901#3", 9997, IntercomPanelType.Dahua10)]
         [InlineData("9902-2", 9993, IntercomPanelType.Dahua10)]
@@ -342,6 +367,126 @@ namespace Tests
             bad.Pool(ref pre, ref reg, ref pool, -1);
             bad.DekodeRcvClassInVTO(Msg(METOHOD.processRequest, 2, null, PreregOk("500")), hdr);
             Assert.Equal(STAN_CONNECT.RVC_ERR, bad.StanConnect);
+        }
+    }
+
+    /// <summary>The intercom's own TCP server and client (TCP_Cli_Intercom) and UDP forwarder on loopback ports 22300-22399.</summary>
+    public class IntercomTransportTests
+    {
+        const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static bool WaitFor(Func<bool> cond, int ms = 10000)
+        {
+            for (int t = 0; t < ms && !cond(); t += 50)
+                Thread.Sleep(50);
+            return cond();
+        }
+
+        /// <summary>A TCP_Srv on PORT (its Port and NewClientTcpProc are private: no caller can set them).</summary>
+        static TCP_Srv Srv(int port, TCP_Cli_Intercom.NewClientTcpDelegate onNew)
+        {
+            var srv = new TCP_Srv();
+            typeof(TCP_Srv).GetProperty("Port", Priv).SetValue(srv, port, null);
+            typeof(TCP_Srv).GetField("NewClientTcpProc", Priv).SetValue(srv, onNew);
+            return srv;
+        }
+
+        static int Clients(TCP_Srv srv)
+        {
+            var l = (List<TCP_SrvCli>)typeof(TCP_Srv).GetField("lstCli", Priv).GetValue(srv);
+            lock (l) return l.Count;
+        }
+
+        [Fact]
+        public void TcpSrvStartOnABusyPortReportsFailure()
+        {
+            var srv = Srv(22300, null);
+            Assert.True(srv.Start());
+            try
+            {
+                Assert.False(Srv(22300, null).Start());
+            }
+            finally
+            {
+                srv.Stop();
+            }
+        }
+
+        [Fact]
+        public void TcpSrvDropsAClientThatHangsUpAtOnce()
+        {
+            int handled = 0;
+            var srv = Srv(22301, cli => { Thread.Sleep(500); Interlocked.Increment(ref handled); });   // a handler that takes its time
+            Assert.True(srv.Start());
+            try
+            {
+                new TcpClient("127.0.0.1", 22301).Close();
+                Assert.True(WaitFor(() => handled == 1));
+                Assert.True(WaitFor(() => Clients(srv) == 0));
+            }
+            finally
+            {
+                srv.Stop();
+            }
+        }
+
+        [Fact]
+        public void TcpSrvStopsWithClientsConnected()
+        {
+            var srv = Srv(22302, null);
+            Assert.True(srv.Start());
+            var clients = Enumerable.Range(0, 50).Select(i => new TcpClient("127.0.0.1", 22302)).ToList();
+            try
+            {
+                Assert.True(WaitFor(() => Clients(srv) == 50));
+                srv.Stop();
+                Assert.Equal(0, Clients(srv));
+            }
+            finally
+            {
+                foreach (var c in clients) c.Close();
+            }
+        }
+
+        [Fact]
+        public void ClientSocketStopsWhenTheServerHangsUp()
+        {
+            var srv = new TcpListener(IPAddress.Loopback, 22303);
+            srv.Start();
+            try
+            {
+                var cli = new ClientSocket();
+                cli.Start("127.0.0.1", "127.0.0.1", 22303);
+                Assert.True(cli.Running);
+                srv.AcceptTcpClient().Close();
+                Assert.True(WaitFor(() => !cli.Running));
+            }
+            finally
+            {
+                srv.Stop();
+            }
+        }
+
+        [Fact]
+        public void ServiceRemotePointForwardsLocalDatagramsToTheRemote()
+        {
+            using (var remote = new UdpClient(new IPEndPoint(IPAddress.Loopback, 22311)))
+            {
+                var fwd = new ServiceRemotePoint(22310, "127.0.0.1", 22311);
+                fwd.Connect();
+                try
+                {
+                    using (var app = new UdpClient())
+                        app.Send(new byte[] { 1, 2, 3 }, 3, "127.0.0.1", 22310);
+                    remote.Client.ReceiveTimeout = 5000;
+                    IPEndPoint from = null;
+                    Assert.Equal(new byte[] { 1, 2, 3 }, remote.Receive(ref from));
+                }
+                finally
+                {
+                    fwd.Close();
+                }
+            }
         }
     }
 }

@@ -18,6 +18,7 @@ namespace OBNOTO_lib
             UdpCli13801.Init(13801);
             UdpCli16801.Init(16801);
             UdpCli16803.Init(16803);
+            UdpCli16802.Init(16802);
 
             UdpCli13801.ReceiveDataProc += UdpReceiveData;
             UdpCli16801.ReceiveDataProc += UdpReceiveData;

@@ -68,6 +68,8 @@ namespace TCP_Cli_Intercom
             }
             catch (System.Exception)
             {
+                if (clientSocket != null)
+                    clientSocket.Close();
                 Running = false;
             }
         }
@@ -103,15 +105,18 @@ namespace TCP_Cli_Intercom
             Channel.AsyncState state = (Channel.AsyncState)result.AsyncState;
             try
             {
-                // A count of zero means the remote side closed the connection; no new receive is
-                // posted then, so the receive loop ends while Running stays true.
+                // A count of zero means the remote side closed the connection; Stop then closes the
+                // sockets and clears Running, so a later Start can connect again.
                 int recSize = socket.EndReceive(result);
-                if (recSize > 0 && ReciveBufProc != null)
+                if (recSize > 0)
                 {
-                    ReciveBufProc(state.Buffer, recSize);
+                    if (ReciveBufProc != null)
+                        ReciveBufProc(state.Buffer, recSize);
                     // The same state object and buffer are reused for every receive.
                     socket.BeginReceive(state.Buffer, 0, 1024, 0, new AsyncCallback(OnLocalRecive), state);
                 }
+                else
+                    this.Stop();
             }
             catch (System.IO.IOException)// TCP READ ERROR.Internet connection has been lost
             {

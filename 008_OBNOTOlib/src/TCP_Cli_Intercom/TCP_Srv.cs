@@ -27,6 +27,14 @@ namespace TCP_Cli_Intercom
 
             if (Port <= 0) return false;
             listener = new TcpListener(IPAddress.Any, Port);
+            try
+            {
+                listener.Start();
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
             var aa = new Thread(IntercomThrListener)
             {
                 Name = String.Format("IntercomThrListener_{0}", Port),
@@ -41,17 +49,19 @@ namespace TCP_Cli_Intercom
         {
             stop = true;
             listener.Stop();
-            foreach (var srvCli in lstCli)
+            lock (lstCli)
             {
-                srvCli.Stop();
+                foreach (var srvCli in lstCli)
+                {
+                    srvCli.Stop();
+                }
+                lstCli.Clear();
             }
-            lstCli.Clear();
 
         }
 
         void IntercomThrListener()
         {
-            listener.Start();
             try
             {
                 connected = listener.Server.Connected;
@@ -59,8 +69,7 @@ namespace TCP_Cli_Intercom
                 {
                     TCP_SrvCli SrvCli = new TCP_SrvCli();
                     SrvCli.Client = listener.AcceptTcpClient();
-                    lstCli.Add(SrvCli);
-                    SrvCli.Start();
+                    lock (lstCli) lstCli.Add(SrvCli);
 
                     if (NewClientTcpProc != null)
                     {
@@ -68,8 +77,9 @@ namespace TCP_Cli_Intercom
                     }
                     SrvCli.ConnectLostProc += delegate
                     {
-                        lstCli.Remove(SrvCli);
+                        lock (lstCli) lstCli.Remove(SrvCli);
                     };
+                    SrvCli.Start(); // only once its handlers are attached: a client that hangs up at once would end before them
                 }
             }
             catch (Exception)

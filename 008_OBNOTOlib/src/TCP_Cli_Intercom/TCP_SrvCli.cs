@@ -51,13 +51,12 @@ namespace TCP_Cli_Intercom
                 {
                     if (!Client.Client.Connected) break;
                     len = Client.Client.Available;
-                    Byte[] buf = new Byte[len];
+                    Byte[] buf = new Byte[len > 0 ? len : 1024]; // nothing pending: Receive waits for data, 0 means the peer closed
 
                     len = Client.Client.Receive(buf);
                     if (len <= 0)
                     {
-                        Thread.Sleep(20);
-                        continue;
+                        break;
                     }
                     if (ReciveBufProc != null)
                     {

@@ -20,7 +20,6 @@ namespace libOBNOTO.UDP_Cli
 
         public void Connect()
         {
-            IPEndPoint localEP = new IPEndPoint(IPAddress.Any, 0);
             localCli = new UdpClient(localPort);
             if (string.IsNullOrEmpty(remoteIP))
             {
@@ -33,7 +32,7 @@ namespace libOBNOTO.UDP_Cli
 
             State state = new State(localCli.Client, remoteCli.Client);
 
-            localCli.Client.BeginConnect(localEP, AsyncCallbackBeginConnect, state);
+            localCli.Client.BeginReceive(state.Buffer, 0, state.Buffer.Length, SocketFlags.None, OnLocalRecive, state);
         }
 
         private void AsyncCallbackBeginConnect(IAsyncResult result)
