@@ -331,11 +331,12 @@ namespace WeatherClock.Weather
                 }
                 else
                 {
-                    string data = dtLastUpdateOK.ToLocalTime().ToString("dd");
-                    string mmm = TxtDateTools.GetMonthOfYearShort(dtLastUpdateOK.ToLocalTime().Month);
+                    DateTime localUpdate = dtLastUpdateOK.ToLocalTime();
+                    string data = localUpdate.ToString("dd");
+                    string mmm = TxtDateTools.GetMonthOfYearShort(localUpdate.Month);
 
                     update = string.Format("{0} {1} {2}",
-                        data, mmm, dtLastUpdateOK.ToLocalTime().ToString("HH:mm"));
+                        data, mmm, localUpdate.ToString("HH:mm"));
                 }
             }
             return update;
