@@ -10,7 +10,7 @@ using Common;
 namespace Examples
 {
     /// <summary>
-    /// sound COMMAND ...: dźwięki panelu (010, 013) na zastępniku urządzenia dźwięku (stubs/alsa, coredll).
+    /// sound COMMAND ...: dźwięki panelu (AudioMixer, Media) na zastępniku urządzenia dźwięku (stubs/alsa, coredll).
     /// </summary>
     static class SoundExamples
     {

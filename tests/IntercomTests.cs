@@ -20,7 +20,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The intercom (008) against door-station stand-ins on 127.0.0.2/127.0.0.3 (fixed protocol ports 13801, 16801,
+    /// The intercom (OBNOTO_lib) against door-station stand-ins on 127.0.0.2/127.0.0.3 (fixed protocol ports 13801, 16801,
     /// 16802, 16803, 20000). One class, so its tests never run side by side.
     /// </summary>
     public class IntercomTests

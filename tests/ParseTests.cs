@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The intercom's parsing and XML rebuilding (008 ParseAssistant, XML_Parser, PrepXMLSendBuf) without sockets.
+    /// The intercom's parsing and XML rebuilding (OBNOTO_lib ParseAssistant, XML_Parser, PrepXMLSendBuf) without sockets.
     /// </summary>
     public class ParseTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Tones and sounds of 010 on the sound device's stand-in (stubs/alsa, loaded through the run
+    /// Tones and sounds of AudioMixer on the sound device's stand-in (stubs/alsa, loaded through the run
     /// settings: what is played lands raw in the file ALSA_SOUND_FILE names, 44.1 kHz 16-bit mono here).
     /// </summary>
     public class SoundTests
