@@ -28,13 +28,13 @@ namespace WidgetCommon
             switch (bufStatus.statStref)
             {
                 default: return PicDisarm;
-                case 4:
-                case 8: return PicExitDelay;
-                case 2: return PicEntryDelay;
-                case 1: return Arm0;
-                case 16: return Arm1;
-                case 32: return Arm2;
-                case 64: return Arm3;
+                case MEM_CYKL.BIT_CZAS_WYJ:
+                case MEM_CYKL.BIT_CZAS_WYJ10: return PicExitDelay;
+                case MEM_CYKL.BIT_CZAS_NA_WEJ: return PicEntryDelay;
+                case MEM_CYKL.BIT_ARM_0: return Arm0;
+                case MEM_CYKL.BIT_ARM_1: return Arm1;
+                case MEM_CYKL.BIT_ARM_2: return Arm2;
+                case MEM_CYKL.BIT_ARM_3: return Arm3;
             }
         }
     }
