@@ -48,8 +48,7 @@ namespace Iko_StatusCA
                 strViewDescritor = "t  ";
                 strViewScale = "c";
             }
-            string ret = String.Format("{0} --.-{2}{1}", strViewDescritor, GetScale(termo), strViewScale);
-            return ret;
+            return String.Format("{0} --.-{2}{1}", strViewDescritor, GetScale(termo), strViewScale);
         }
 
         private static double DataATD_To_TempVal(uint stan, TemperatureUnit scale)
