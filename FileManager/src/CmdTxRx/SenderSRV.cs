@@ -32,7 +32,6 @@ namespace FileManager.CmdTxRx
 
 			srv.ReciveBufProc += ReciveBuf;
 
-			string remoteEP = _srv.Client.Client.RemoteEndPoint.ToString();
 			IPAddress address = IPAddress.Parse( ( ( IPEndPoint )_srv.Client.Client.RemoteEndPoint ).Address.ToString() );
 
 			this.RemoteIp = address.ToString();
@@ -49,9 +48,7 @@ namespace FileManager.CmdTxRx
 			MakeHDR mhdr = new MakeHDR();
 
 			byte[] bufwyslij = mhdr.Do( buf );
-			int ret = srv.Send( bufwyslij );
-
-			return ret;
+			return srv.Send( bufwyslij );
 		}
 
 		internal void Stop()
