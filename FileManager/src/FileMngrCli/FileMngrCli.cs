@@ -96,15 +96,15 @@ namespace FileManager.FileMngrCli
                     break;
                 case CMD_FILE_MNGR.SEND_DIR_NAME:
                     {
-                    MFileInfo yy = (MFileInfo)new Bin2Class<MFileInfo>().Convert(oneFrame.buf);
-                    Dirs.Add(yy);
+                    MFileInfo dir = new Bin2Class<MFileInfo>().Convert(oneFrame.buf);
+                    Dirs.Add(dir);
                     SenderCli.SendBuf(new SendCmdOK().Do(CMD_FILE_MNGR.SEND_DIR_NAME));
                     }
                     break;
                 case CMD_FILE_MNGR.SEND_FILE_NAME:
                     {
-                    MFileInfo yy =(MFileInfo) new Bin2Class<MFileInfo>().Convert(oneFrame.buf);
-                    Files.Add(yy);
+                    MFileInfo file = new Bin2Class<MFileInfo>().Convert(oneFrame.buf);
+                    Files.Add(file);
                     SenderCli.SendBuf(new SendCmdOK().Do(CMD_FILE_MNGR.SEND_FILE_NAME));
                     }
                     break;
