@@ -78,14 +78,11 @@ namespace FileManager.CmndFileMngr.WriteFile
         private void PodlaczenieKlienta(bool st)
             {
             bool ST = true;
-            bool St;
 
-            St = st;
-
-            if(St == false)
+            if(st == false)
                 {
                 } // end stop
-            else if(St == ST)
+            else if(st == ST)
                 {
                 }
             } //end podlaczenieKlienta
@@ -131,7 +128,6 @@ namespace FileManager.CmndFileMngr.WriteFile
         /// <param name="len"></param>
         public void Add(byte[] buf, int len)
             {
-            int dt = Environment.TickCount ;
             AddToBuff(buf, len);
             } // end 
 
@@ -150,9 +146,9 @@ namespace FileManager.CmndFileMngr.WriteFile
 
                 // zastep obecny plik nowym
                 File.Move(tempFile, destFile);
-                FileSystemInfo yy = new CmndFileMngr.GetRemoteFile.GetFileSystemInfosList().Check(localFile);
-                MFileInfo dt = new SendFileSystemInfosList().FileSysInfo2Class(yy);
-                byte[] buf = new Class2Bin<MFileInfo>().Convert(dt);
+                FileSystemInfo fsInfo = new CmndFileMngr.GetRemoteFile.GetFileSystemInfosList().Check(localFile);
+                MFileInfo info = new SendFileSystemInfosList().FileSysInfo2Class(fsInfo);
+                byte[] buf = new Class2Bin<MFileInfo>().Convert(info);
                 int st = srv.SendBuf( new Class2Bin<FrameFileMngr>().Convert(new DoCmdSnd().Do(CMD_FILE_MNGR.CHECK_INFO_SYSTEM_FILE, buf)));
                 if(st < 0)
                     {
