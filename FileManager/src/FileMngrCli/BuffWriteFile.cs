@@ -76,7 +76,6 @@ namespace FileManager.FileMngrCli
             }
         private void ThrSendFileRawData()
             {
-            int sT = System.Environment.TickCount;
             stop = false;
             SenderCli TCPc = new SenderCli(cli.IP(), remoteSession.port);
             TCPc.Start();

@@ -47,9 +47,6 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
       {
         return false;
       }
-      // Use a FileInfo object to get information about the file.
-      FileInfo fInfo = new FileInfo(filename);
-      FileAttributes attributes= fInfo.Attributes;
       return true;
     }
 
