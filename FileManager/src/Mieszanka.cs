@@ -10,8 +10,7 @@ namespace FileManager
         private byte[] bWzr(string sesja)
         {
             Random obj = new Random();
-            byte[] nn = System.Text.Encoding.ASCII.GetBytes(string.Format("{2:X2}{0}{1}", FilMng, sesja, (byte)obj.Next(255)));
-            return nn;
+            return System.Text.Encoding.ASCII.GetBytes(string.Format("{2:X2}{0}{1}", FilMng, sesja, (byte)obj.Next(255)));
         }
         private byte[] kd(string session, string key)
         {

@@ -10,9 +10,8 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
 				return null;
 
 			DirectoryInfo dif = new DirectoryInfo( dir );
-			DirectoryInfo[] ldif = dif.GetDirectories();
 
-			return ldif;
+			return dif.GetDirectories();
 		}
 	}
 }

@@ -53,9 +53,8 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
 			var fsinfo = dif2.GetFileSystemInfos();
 
 			var lfsinfo = new List<FileSystemInfo>(fsinfo );
-			FileSystemInfo found = lfsinfo.Find((inf) => { return inf.FullName.ToUpper()==fileName.ToUpper();});
 			
-			return found;
+			return lfsinfo.Find((inf) => { return inf.FullName.ToUpper()==fileName.ToUpper();});
 		}
 	}
 }

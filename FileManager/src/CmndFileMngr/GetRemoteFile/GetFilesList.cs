@@ -10,9 +10,8 @@ namespace FileManager.CmndFileMngr.GetRemoteFile
 				return null;
 
 			DirectoryInfo dif = new DirectoryInfo( dir );
-			FileInfo[] ldif = dif.GetFiles();
 
-			return ldif;
+			return dif.GetFiles();
 		}
 	}
 }
