@@ -43,7 +43,7 @@ namespace OBNOTO_lib.VT_Mngr.cmd2VTO
             while (IPA_Cli_5000.Running)
             {
                 this.Pool();
-                unLockWait.WaitOne(PortUnLock);
+                unLockWait.WaitOne(5000);
             }
             if(unLockWait != null)
                 unLockWait.Close();
