@@ -113,7 +113,7 @@ namespace TCP_Cli_Intercom
                     if (ReciveBufProc != null)
                         ReciveBufProc(state.Buffer, recSize);
                     // The same state object and buffer are reused for every receive.
-                    socket.BeginReceive(state.Buffer, 0, 1024, 0, new AsyncCallback(OnLocalRecive), state);
+                    socket.BeginReceive(state.Buffer, 0, Channel.AsyncState.BufferSize, 0, new AsyncCallback(OnLocalRecive), state);
                 }
                 else
                     this.Stop();
