@@ -35,8 +35,6 @@ namespace OBNOTO_lib
         {
             try
             {
-                var s = msp.ToString();
-
                 using (MemoryStream ms = new MemoryStream())
                 {
                     XmlSerializer serializer = new XmlSerializer(msp.GetType());

@@ -176,7 +176,6 @@ namespace OBNOTO_lib
             byte[] HdrExport;
             string strXML;
             RcvBuf.Parse2Hdr_and_Data(port, buf, len, out HdrExport, out strXML);
-            var strHdrHex = Tools.ByteArrayToHexString(HdrExport, HdrExport.Length);
             if (strXML == null)
             {
                 DekodeRcvHDR(HdrExport);
