@@ -119,9 +119,7 @@ namespace OBNOTO_lib
         public VTO_Client FindVtoClientByXmlId(int xmlId)
         {
             if (ServerOBNOTO == null) return null;
-                var res =
-                    ServerOBNOTO.cliVTOList.FirstOrDefault(s => s.GetRecVto().xmlID == xmlId);
-            return ServerOBNOTO == null ? null : res;
+            return ServerOBNOTO.cliVTOList.FirstOrDefault(s => s.GetRecVto().xmlID == xmlId);
         }
 
         public IEnumerable<VTO_Client> VTOclients()

@@ -109,8 +109,7 @@ namespace OBNOTO_lib
             {
                 if (regKeyAppRoot != null)
                 {
-                    var strNum = regKeyAppRoot.GetSubKeyNames();
-                    return strNum;
+                    return regKeyAppRoot.GetSubKeyNames();
                 }
             }
             return null;

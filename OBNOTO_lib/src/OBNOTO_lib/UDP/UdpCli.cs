@@ -93,8 +93,7 @@ namespace OBNOTO_lib.UDP
             try
             {
                 var m_localEp = new IPEndPoint(IPBroadCast, port);
-                int cnt = Send(m_localEp, data);
-                return cnt;
+                return Send(m_localEp, data);
             }
             catch
             {
@@ -105,8 +104,7 @@ namespace OBNOTO_lib.UDP
         {
             try
             {
-                int cnt = client.Send(data, data.Length, m_localEp);
-                return cnt;
+                return client.Send(data, data.Length, m_localEp);
             }
             catch
             {
@@ -121,8 +119,7 @@ namespace OBNOTO_lib.UDP
                     return -1;
 
 
-                int cnt = SendBroadCast(data);
-                return cnt;
+                return SendBroadCast(data);
             }
             catch
             {
@@ -133,8 +130,7 @@ namespace OBNOTO_lib.UDP
         public int Send(string msgtx)
         {
             var buff = Encoding.ASCII.GetBytes(msgtx);
-            int cnt = Send(buff);
-            return cnt;
+            return Send(buff);
         }
     }
 }

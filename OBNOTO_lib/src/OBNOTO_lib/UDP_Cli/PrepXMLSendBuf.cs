@@ -105,8 +105,7 @@ namespace OBNOTO_lib.UDP_Cli
                 }
             }
             string x = sb.ToString();
-            string s3 = new Regex(">\\s*<").Replace(x, "><");
-            return s3;
+            return new Regex(">\\s*<").Replace(x, "><");
         }
         //----------------
         vt_msg VT_Msg_Prep(METOHOD method, string action, int cseq)
