@@ -245,8 +245,8 @@ namespace OBNOTO_lib.UDP_Cli
 
             byte[] seqNo = new byte[4];
             Array.Copy(hdrRcv, /*start*/24, seqNo, 0, 4);
-            var bitness = BitConverter.ToInt32(seqNo, 0);
-            bitness = BigEndian.ToBigEndian(bitness);
+            var rcvSeqNo = BitConverter.ToInt32(seqNo, 0);
+            rcvSeqNo = BigEndian.ToBigEndian(rcvSeqNo);
 
             var textWriter = XML_Serialize(vt_msgReg);
             string xmlStr = ReXML_Writer(textWriter);
@@ -261,7 +261,7 @@ namespace OBNOTO_lib.UDP_Cli
             "00c80000",
             vto_msgRcv.header.cseq, 0, 0,
             xmlStr.Length,
-            bitness
+            rcvSeqNo
             );
             byte[] bufferSend = PrepareBuffSend(hdr, xmlStr);
             #endregion
