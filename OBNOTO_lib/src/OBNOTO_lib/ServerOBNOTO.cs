@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using Calls;
-using Const;
 using IntercomsXML;
 using OBNOTO_lib.UDP;
 using OBNOTO_lib.VT_Mngr;
