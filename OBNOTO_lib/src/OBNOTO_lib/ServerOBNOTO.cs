@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using Calls;
-using Const;
 using IntercomsXML;
 using OBNOTO_lib.UDP;
 using OBNOTO_lib.VT_Mngr;
@@ -176,7 +175,6 @@ namespace OBNOTO_lib
             byte[] HdrExport;
             string strXML;
             RcvBuf.Parse2Hdr_and_Data(port, buf, len, out HdrExport, out strXML);
-            var strHdrHex = Tools.ByteArrayToHexString(HdrExport, HdrExport.Length);
             if (strXML == null)
             {
                 DekodeRcvHDR(HdrExport);
