@@ -27,7 +27,6 @@ namespace ComNet
 				localEp = new IPEndPoint(IPAddress.Any, port);
 				if(localEp==null){return false;}
 				client.Client.Bind(localEp);
-				bool block = client.Client.Blocking;
 				Thread thr=new Thread(PoolRcvUdp);
 				thr.Name=String.Format("{0}_{1}","UdpClientThr",port);
 				thr.Start();
@@ -48,7 +47,6 @@ namespace ComNet
 				IPBroadCast=IPAddress.Parse(ip);
 				localEp=new IPEndPoint(IPAddress.Any,_port);
 				client=new UdpClient();
-				var local = client.Client.LocalEndPoint;
 				client.Client.Blocking = true;
 				client.Client.Bind(localEp);
 				Thread thr=new Thread(PoolRcvUdp);

@@ -13,7 +13,6 @@ namespace ComNet
             {
                 var localEp = new IPEndPoint(IPAddress.Any, port);
                 client = new UdpClient();
-                var local = client.Client.LocalEndPoint;
                 client.Client.Blocking = true;
                 client.Client.Bind(localEp);
             }
