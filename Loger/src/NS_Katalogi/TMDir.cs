@@ -18,8 +18,7 @@ namespace NS_Katalogi
         {
             string in_tx = this.GetType().Module.FullyQualifiedName;
             int lastBS = in_tx.LastIndexOf(Path.DirectorySeparatorChar);
-            string out_tx = in_tx.Substring(0, lastBS + 1);
-            return out_tx;
+            return in_tx.Substring(0, lastBS + 1);
         }
 
         /// <summary>
@@ -29,8 +28,7 @@ namespace NS_Katalogi
         {
             string in_tx = this.GetType().Module.FullyQualifiedName;
             int lastBS = in_tx.LastIndexOf(Path.DirectorySeparatorChar);
-            string out_tx = in_tx.Substring(lastBS+1, in_tx.Length - lastBS - 1);
-            return out_tx;
+            return in_tx.Substring(lastBS+1, in_tx.Length - lastBS - 1);
         }
 
 
