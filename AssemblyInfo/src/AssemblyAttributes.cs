@@ -137,7 +137,7 @@ namespace AssemblyInfo
             for (int i = 0; i < txLen; i++)
             {
                 Char ch = txVer[i];
-                if (ch == Convert.ToChar("."))
+                if (ch == '.')
                 {
                     chCtrl++;
                     if (chCtrl == 3) return res;
