@@ -55,7 +55,7 @@ namespace WeatherCommon
 					}
 					break;
 			}
-			return (float) -255;
+			return -255;
 		}
 	}
 }
