@@ -50,7 +50,6 @@ namespace WeatherModel {
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url2);
 
             request.Timeout = 5000;
-            int contentLength = (int)request.ContentLength;
             request.KeepAlive = false;
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
@@ -124,22 +123,20 @@ namespace WeatherModel {
 
         private weatherdata TGetForeCast()
         {
-            var urlForeCast = GetForecastUrl();
-            return GetWeatherFromSpecifiedUrl(urlForeCast);
+            var url = GetForecastUrl();
+            return GetWeatherFromSpecifiedUrl(url);
         }
 
         public ForecastByDays GetForecastDays(int cntDays)
         {
             var weatherData = GetForecast();
 
-            var realWeather = new ForecastByDays(weatherData, cntDays);
-            return realWeather;
+            return new ForecastByDays(weatherData, cntDays);
         }
 
         public weatherdata GetForecast()
         {
-            var res = TGetForeCast();
-            return res;
+            return TGetForeCast();
         }
 
         public weatherdata GetWeatherDaily(int cntDays)
@@ -154,8 +151,7 @@ namespace WeatherModel {
             try
             {
               var url = GetDailyUrl(cntDays);
-              var res = GetWeatherFromSpecifiedUrl(url);
-              return res;
+              return GetWeatherFromSpecifiedUrl(url);
             }
             catch (WebException ex)
             {
@@ -176,11 +172,8 @@ namespace WeatherModel {
 
             using (XmlReader reader = XmlReader.Create(new StringReader(sb.ToString())))
             {
-                weatherdata weatherD = new weatherdata();
                 XmlSerializer ser = new XmlSerializer(typeof(weatherdata));
-                weatherD = (weatherdata)ser.Deserialize(reader);
-
-                return weatherD;
+                return (weatherdata)ser.Deserialize(reader);
             }
         }
 
