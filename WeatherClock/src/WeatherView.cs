@@ -204,7 +204,7 @@ namespace WeatherClock.Weather
                     pweatherdata.location.name, pweatherdata.location.country);
 
                 FontAdapter fd = new FontAdapter();
-                fd.Calculate(gOff, new Font("Arial", 25, FontStyle.Regular), Size.Width*1, txt, 14);
+                fd.Calculate(gOff, new Font("Arial", 25, FontStyle.Regular), Size.Width, txt, 14);
 
                 preparedLocationName = fd.NewTxtValue;
                 LogFontLocatioName = Tools.DoLogFont(new Font("Arial", fd.SizeFont, FontStyle.Regular));
@@ -226,8 +226,6 @@ namespace WeatherClock.Weather
         {
 #region temperatyra
 
-            var FontNormalBold3 = FontNormalBold;
-            var FontNormal3 = FontNormal;
             float td =
                 (int)
                     new TemperatureConversion().ConvertFromKelvin(weather.temperatureUnit, time.temperature.max);
@@ -237,15 +235,15 @@ namespace WeatherClock.Weather
 
             string txtUnit = weather.temperatureUnit == TemperatureUnit.Celcium ? "C" : "F";
             string tempDay = string.Format(FrmtTemperatura, td, txtUnit);
-            SizeF tempDaySize = gOff.MeasureString(tempDay, FontNormalBold3);
+            SizeF tempDaySize = gOff.MeasureString(tempDay, FontNormalBold);
             string tempNigth = string.Format(FrmtTemperatura2, tn, txtUnit);
-            SizeF tempNightSize = gOff.MeasureString(tempNigth, FontNormal3);
+            SizeF tempNightSize = gOff.MeasureString(tempNigth, FontNormal);
 
             using (var brush = new SolidBrush(ColorFont))
             {
-                gOff.DrawString(tempDay, FontNormalBold3, brush,
+                gOff.DrawString(tempDay, FontNormalBold, brush,
                     left, objTop + (imf.Height - tempDaySize.Height) / 2);
-                gOff.DrawString(tempNigth, FontNormal3, brush,
+                gOff.DrawString(tempNigth, FontNormal, brush,
                     left + tempDaySize.Width, objTop + (tempDaySize.Height - tempNightSize.Height) / 2);
             }
 #endregion
@@ -317,7 +315,7 @@ namespace WeatherClock.Weather
                 string statusCodeTxt = String.Empty;
                 if (statusCode != 0)
                 {
-                    statusCodeTxt = String.Format("({0})", (int) wRespStatusCode);
+                    statusCodeTxt = String.Format("({0})", statusCode);
                 }
                 update = string.Format("{0} {1}", TxtConst.TX_SERWIS_WEATHER_NIEDOSTEPNY, statusCodeTxt);
             }
