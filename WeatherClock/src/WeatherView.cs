@@ -39,7 +39,7 @@ namespace WeatherClock.Weather
         private Font FontPlus4Bold;
         public Font FontAbout;
 
-        public void Init(string smymol_lang, Rectangle size, Control ctrl)
+        public void Init(string langShort, Rectangle size, Control ctrl)
         {
             weather = XMLConfigurationFile.Read<XMLSchema.Weather>(System.IO.File.Exists("NANDFlash/TELDEVIA/WeatherClock.exe.config")
                 ? "NANDFlash/TELDEVIA/WeatherClock.exe.config"
@@ -74,7 +74,7 @@ namespace WeatherClock.Weather
             FontPlus4Bold = Tools.DoLogFont(new Font(FontNormal.Name, 24, FontStyle.Regular));
             FontAbout = Tools.DoLogFont(new Font("Arial", 10, FontStyle.Regular));
             Size = size;
-            Start(smymol_lang);
+            Start(langShort);
         }
 
         protected override void Refresh()
@@ -190,10 +190,10 @@ namespace WeatherClock.Weather
 
         private ImageInfo DrawPictogram(Graphics gOff, IImage bmp, int left, int top)
         {
-            ImageInfo bitmapWidth;
-            bmp.GetImageInfo(out bitmapWidth);
+            ImageInfo imageInfo;
+            bmp.GetImageInfo(out imageInfo);
             AlphaBlend.DrawAlpha(gOff, bmp, ColorBackGround, left, top);
-            return bitmapWidth;
+            return imageInfo;
         }
 
         private int DrawLokalizacja(Graphics gOff, weatherdata pweatherdata)
@@ -277,9 +277,9 @@ namespace WeatherClock.Weather
 #region wiatr
 
             float wd = WindSpeedConversion.Convert(weather.windSpeedUnit, time.windSpeed.mps);
-            string mps = WindTxtUnits.Get(weather);
+            string txtUnit = WindTxtUnits.Get(weather);
             string slm = string.Format("{0} {1} {2}",
-                (int)wd, mps, time.windDirection.code);
+                (int)wd, txtUnit, time.windDirection.code);
 
             return DrawTxtDay(gOff, slm, left, objTop, imf);
 #endregion
@@ -289,13 +289,13 @@ namespace WeatherClock.Weather
             , ImageInfo imf)
         {
             #region DrawTxtDay
-            SizeF sndsize = gOff.MeasureString(tx, FontNormal);
-            int middle = (int)(objTop + (imf.Height - sndsize.Height) / 2);
+            SizeF textSize = gOff.MeasureString(tx, FontNormal);
+            int middle = (int)(objTop + (imf.Height - textSize.Height) / 2);
             using (var brush = new SolidBrush(ColorFont))
                 gOff.DrawString(tx, FontNormal, brush,
                     left, middle);
 
-            return (int)(left + sndsize.Width);
+            return (int)(left + textSize.Width);
 
             #endregion
         }
