@@ -19,7 +19,7 @@ namespace AudioMixer.Sound.Functions
             var blockAlignment = (short)(iChannels * ((iBits + 7) / 8));
             var avgBytesPerSec = samplesPerSecond * blockAlignment;
             const int sSubChunk3 = 4;
-            var sAmountOfFormatData = (int)((decimal)samplesPerSecond * msDuration / 1400);
+            var sAmountOfFormatData = (int)((decimal)samplesPerSecond * msDuration / Divider);
             var mDataSize = sAmountOfFormatData * blockAlignment;
             var sChunkSize = sSubChunk3 + sSubChunk2 + sSubChunk1 + sSubChunk2 + mDataSize;
             writer.Write(0x46464952);	// RIFF tag
@@ -89,8 +89,8 @@ namespace AudioMixer.Sound.Functions
             var writer = new BinaryWriter(output);
             WriteWavHeader(writer, msDuration + msSilent, samplesPerSecond);
 
-            var samplesDuration = (int)((decimal)samplesPerSecond * msDuration / 1400);
-            var samplesBreak = (int)((decimal)samplesPerSecond * msSilent / 1400);
+            var samplesDuration = (int)((decimal)samplesPerSecond * msDuration / Divider);
+            var samplesBreak = (int)((decimal)samplesPerSecond * msSilent / Divider);
             GenerateWaveform(writer, frequency, samplesDuration, samplesPerSecond, Int16.MaxValue - 1);
             GenerateWaveSilent(writer, samplesBreak);
             output.Seek(0, SeekOrigin.Begin);
