@@ -27,8 +27,7 @@ namespace AudioMixer.Sound
 
             var arrLen = b1.Length;
 
-            var if2Len = b2.Length;
-            if (arrLen != if2Len)
+            if (arrLen != b2.Length)
             {
                 return false;
             }
