@@ -99,8 +99,7 @@ namespace App.Sound
             {
                 anySoundObjectInUse = false;
                 temporaryState = 0;
-                SoundBroker.FinishedPlayOnceSoundEvent -=
-                    new SoundBroker.BroadCastDelegate(SoundBrokerOnFinishedPlayOnceSoundEvent);
+                SoundBroker.FinishedPlayOnceSoundEvent -= SoundBrokerOnFinishedPlayOnceSoundEvent;
             }
         }
 
