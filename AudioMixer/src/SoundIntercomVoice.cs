@@ -15,7 +15,7 @@ namespace AudioMixer.Sound
         {
             const int bitsPerSample = 16;
             const int channels = 1; // single channel
-            var aodevice = new AudioOutDevice(0, "SoundIntercomVoice", 1);
+            var aodevice = new AudioOutDevice(AudioFormatsConst.DeviceNo, "SoundIntercomVoice", channels);
             AudioOut = new AudioOut(aodevice, Rate, bitsPerSample, channels);
             AudioOut.Volume = 100;
         }
