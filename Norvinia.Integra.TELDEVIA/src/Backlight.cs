@@ -50,7 +50,7 @@ namespace Norvinia.Integra.TELDEVIA
 			
 			// The input is at most 255 because it comes from a byte, so the result is always in
 			// 15..255.
-			uint NewSetting = (uint)Math.Max( defaultLowestLevel, value );
+			uint NewSetting = Math.Max( defaultLowestLevel, value );
 
 			if ( fileHandle == IntPtr.Zero )
 			{
@@ -93,7 +93,7 @@ namespace Norvinia.Integra.TELDEVIA
 		{
 			uint dwBytesReturned = 0;
 			
-			uint NewSetting = (uint)Math.Max( defaultLowestLevel, value );
+			uint NewSetting = Math.Max( defaultLowestLevel, value );
 
 
             // This never overflows because NewSetting is within 15..255; GetOnBattery and TurnOff
