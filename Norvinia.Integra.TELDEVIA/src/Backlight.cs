@@ -158,7 +158,7 @@ namespace Norvinia.Integra.TELDEVIA
 					 ref dwBytesReturned,
 					 IntPtr.Zero);
 
-				return System.Runtime.InteropServices.Marshal.ReadByte ( p );
+				return Marshal.ReadByte ( p );
 
 			}finally{
 				Marshal.FreeHGlobal( p );
@@ -269,7 +269,7 @@ namespace Norvinia.Integra.TELDEVIA
 		/// Returns the writable ControlPanel\BackLight key under the current user, or null when the
 		/// key is missing or one of the listed exceptions occurs; any other exception propagates.
 		/// </summary>
-		private static Microsoft.Win32.RegistryKey OpenBacklightRegistry()
+		private static RegistryKey OpenBacklightRegistry()
 		{
 			try
 			{
