@@ -22,7 +22,7 @@ namespace AudioMixer.Sound.Functions
 
             var maxVolume = (ushort)(ushort.MaxValue * volumeReduction);
 
-            var setVol = (int)((volume * (maxVolume & 0xFFFF)) / 100.0);
+            var setVol = (int)((volume * maxVolume) / 100.0);
             var setVolValue = setVol + (setVol << 16);
             return NativeWaveMeth.waveOutSetVolume(IntPtr.Zero, setVolValue);
         }
