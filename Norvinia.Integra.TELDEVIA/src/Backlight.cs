@@ -50,7 +50,7 @@ namespace Norvinia.Integra.TELDEVIA
 			
 			// The input is at most 255 because it comes from a byte, so the result is always in
 			// 15..255.
-			uint NewSetting = (uint)Math.Max( defaultLowestLevel, value );
+			uint NewSetting = Math.Max( defaultLowestLevel, value );
 
 			if ( fileHandle == IntPtr.Zero )
 			{
@@ -93,7 +93,7 @@ namespace Norvinia.Integra.TELDEVIA
 		{
 			uint dwBytesReturned = 0;
 			
-			uint NewSetting = (uint)Math.Max( defaultLowestLevel, value );
+			uint NewSetting = Math.Max( defaultLowestLevel, value );
 
 
             // This never overflows because NewSetting is within 15..255; GetOnBattery and TurnOff
@@ -158,7 +158,7 @@ namespace Norvinia.Integra.TELDEVIA
 					 ref dwBytesReturned,
 					 IntPtr.Zero);
 
-				return System.Runtime.InteropServices.Marshal.ReadByte ( p );
+				return Marshal.ReadByte ( p );
 
 			}finally{
 				Marshal.FreeHGlobal( p );
@@ -269,7 +269,7 @@ namespace Norvinia.Integra.TELDEVIA
 		/// Returns the writable ControlPanel\BackLight key under the current user, or null when the
 		/// key is missing or one of the listed exceptions occurs; any other exception propagates.
 		/// </summary>
-		private static Microsoft.Win32.RegistryKey OpenBacklightRegistry()
+		private static RegistryKey OpenBacklightRegistry()
 		{
 			try
 			{
