@@ -216,7 +216,6 @@ namespace NetworkSettings {
         }
 
         public bool SaveToFile(string filepath, object lockObject) {
-            bool tmp = true;
             lock (lockObject) {
                 using (FileStream fileStream = new FileStream(filepath, FileMode.Create, FileAccess.Write))
                 using (StreamWriter sw = new StreamWriter(fileStream)) {
@@ -237,7 +236,7 @@ namespace NetworkSettings {
                     WriteRegKeyValue(sw, DNSAddressRegistryValueConst, line);
                 }
             }
-            return tmp;
+            return true;
         }
 
         public bool IsIPCorrect(string address) {
