@@ -15,8 +15,7 @@ namespace AnalogClock
         {
             float a = (int)((PHeight / 2) * length);
             float c = (float)Math.Sqrt(4 * thickness * thickness + 4 * thickness * thickness);
-            Point[] points;
-            Point[] inputPoints =
+            Point[] points =
                         {
                 new Point(
                     (int) (XCenter + (thickness * 2)*Math.Sin(radians + Math.PI/2)),
@@ -50,7 +49,6 @@ namespace AnalogClock
 
             };
 
-            points = inputPoints;
             using (var brush = new SolidBrush(color))
                 g.FillPolygon(brush, points);
             DrawAntialiasingCircuit(g, points, Color.Black);
