@@ -6,9 +6,9 @@ namespace AnalogClock
     {
         private readonly HandDraw handDraw;
 
-        internal ClockHands(HandDraw clockHands)
+        internal ClockHands(HandDraw handDraw)
         {
-            handDraw = clockHands;
+            this.handDraw = handDraw;
         }
 
         public void DrawCenter(Graphics g)
@@ -21,14 +21,14 @@ namespace AnalogClock
             handDraw.SetCenter(xCenter, yCenter, pHeight);
         }
 
-        public void Paint(float fThickness, double _fLength, Color color, float fRadians, Graphics g,
+        public void Paint(float fThickness, double fLength, Color color, float fRadians, Graphics g,
             int num)
         {
             if (handDraw == null)
             {
                 return;
             }
-            handDraw.Paint(fThickness, _fLength, color, fRadians, g, num);
+            handDraw.Paint(fThickness, fLength, color, fRadians, g, num);
         }
     }
 }
