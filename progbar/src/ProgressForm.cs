@@ -103,9 +103,9 @@ namespace progbar
                     // divisor.
                     if (Max > 0)
                     {
-                        float percent = (float)((float)step / (float)this.Max);
+                        float percent = (float)step / this.Max;
 
-                        int percProgress = (int)((float)percent);
+                        int percProgress = (int)percent;
                         int fill = 0;
                         // Tiles the narrow block rightward from x = 0 by its own width until fill
                         // reaches percProgress; for percProgress 5 and a 2-pixel tile it draws at
