@@ -48,14 +48,13 @@ namespace AnalogClock
                 using (var bckgrnd = Resources.clock_bckgrnd_03_1)
                     graph.DrawImage(bckgrnd, 0, 0);
                 DateTime dt = DateTime.Now;
-                double seconds = dt.Second;
                 float fDHour = (float)((((dt.Hour % 12) + (dt.Minute / 60f)) * 30f) * Math.PI / 180);
                 ClockHands.Paint(5f, 0.45d, Color.Silver, fDHour, graph, 0);
 
                 float fMinute = (float)(((dt.Minute % 60) + (dt.Second / 60f)) * 6 * Math.PI / 180);
                 ClockHands.Paint(4f, 0.55d, Color.Silver, fMinute, graph, 1);
 
-                float fSeconds = (float)(seconds * 6 * Math.PI / 180);
+                float fSeconds = (float)(dt.Second * 6 * Math.PI / 180);
                 ClockHands.Paint(3f, 0.6d, Color.Silver, fSeconds, graph, 2);
 
                 DrawAlert.Print(messagesSaver, graph, frColor, scrw, scrh);
