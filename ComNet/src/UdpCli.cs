@@ -87,8 +87,8 @@ namespace ComNet
 		{
 			try
 			{
-				var RemortEP=new IPEndPoint(IPBroadCast,port);
-				return Send(RemortEP,data);
+				var remoteEp=new IPEndPoint(IPBroadCast,port);
+				return Send(remoteEp,data);
 			}
 			catch
 			{
@@ -96,16 +96,16 @@ namespace ComNet
 			}
 		}
 
-        public int Send(IPEndPoint m_localEp, byte[] data)
+        public int Send(IPEndPoint remoteEp, byte[] data)
         {
-        	return Send(m_localEp, data, data.Length);
+        	return Send(remoteEp, data, data.Length);
         }
         
-        public int Send(IPEndPoint m_localEp,byte[] data,int len)
+        public int Send(IPEndPoint remoteEp,byte[] data,int len)
         {
             try
             {
-                return client.Send(data, len, m_localEp);
+                return client.Send(data, len, remoteEp);
             }
             catch(Exception)
             {

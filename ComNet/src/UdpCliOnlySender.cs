@@ -24,11 +24,11 @@ namespace ComNet
             return true;
         }
 
-        public int Send(IPEndPoint m_localEp,byte[] data,int len)
+        public int Send(IPEndPoint remoteEp,byte[] data,int len)
         {
             try
             {
-                return client.Send(data, len, m_localEp);
+                return client.Send(data, len, remoteEp);
             }
             catch
             {

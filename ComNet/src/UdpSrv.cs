@@ -56,12 +56,12 @@ namespace ComNet
 			}
 		}
 
-        public int Send(IPEndPoint m_localEp, byte[] data)
+        public int Send(IPEndPoint remoteEp, byte[] data)
         {
             try
             {
                 if(data==null){return -1;}
-                return listener.Send(data,data.Length, m_localEp);
+                return listener.Send(data,data.Length, remoteEp);
             }
             catch
             {
