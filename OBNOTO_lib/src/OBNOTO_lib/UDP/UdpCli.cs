@@ -92,19 +92,19 @@ namespace OBNOTO_lib.UDP
         {
             try
             {
-                var m_localEp = new IPEndPoint(IPBroadCast, port);
-                return Send(m_localEp, data);
+                var remoteEp = new IPEndPoint(IPBroadCast, port);
+                return Send(remoteEp, data);
             }
             catch
             {
                 return -1;
             }
         }
-        public int Send(IPEndPoint m_localEp, byte[] data)
+        public int Send(IPEndPoint remoteEp, byte[] data)
         {
             try
             {
-                return client.Send(data, data.Length, m_localEp);
+                return client.Send(data, data.Length, remoteEp);
             }
             catch
             {
